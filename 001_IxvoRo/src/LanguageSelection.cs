@@ -1,0 +1,32 @@
+using UnityEngine;
+
+[AddComponentMenu("NGUI/Interaction/Language Selection")]
+[RequireComponent(typeof(UIPopupList))]
+public class LanguageSelection : MonoBehaviour
+{
+	UIPopupList mList;
+
+	/// <summary>
+	/// Fills the popup with the known languages and selects the current one. If none are known, the
+	/// items set in the inspector are kept.
+	/// </summary>
+	void Start ()
+	{
+		mList = GetComponent<UIPopupList>();
+		
+		if (Localization.knownLanguages != null)
+		{
+			mList.items.Clear();
+			for (int i = 0, imax = Localization.knownLanguages.Length; i < imax; ++i)
+				mList.items.Add(Localization.knownLanguages[i]);
+			mList.value = Localization.language;
+		}
+
+		EventDelegate.Add(mList.onChange, OnChange);
+	}
+
+	/// <summary>
+	/// The chosen language applies immediately.
+	/// </summary>
+	void OnChange() { Localization.language = UIPopupList.current.value; }
+}

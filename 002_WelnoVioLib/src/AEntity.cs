@@ -148,9 +148,9 @@ namespace WelnoVioLib
                     // the runtime type for the serializer.
                     pRundown = Activator.CreateInstance<T>();
 
-                    // Encoding.Unicode is UTF-16; the reader relies on the byte pattern or a
-                    // declaration to detect this encoding.
-                    MemoryStream ms = new MemoryStream(Encoding.Unicode.GetBytes(szFilePath));
+                    // UTF-8, as Serialize writes it without a declaration and the reader needs one
+                    // for any other encoding.
+                    MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(szFilePath));
                     DataContractSerializer serializar = new DataContractSerializer(pRundown.GetType());
                     pRundown = (T)serializar.ReadObject(ms);
 

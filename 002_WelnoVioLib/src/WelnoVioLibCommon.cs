@@ -85,7 +85,7 @@ namespace WelnoVioLib
                 {
                     // Assumes the last character is the closing quote; a single quote character
                     // alone gives an empty string.
-                    szInput = szInput.Substring(1, szInput.Length - 2);
+                    szInput = szInput.Substring(1, Math.Max(szInput.Length - 2, 0));
                 }
 
                 if (szInput.Length > 0)

@@ -1,0 +1,164 @@
+// Stand-in for the Unibill in-app purchase plugin: a catalogue defined with AddItem, and a
+// biller that answers unpaid: every purchase fails, unless a test's own CompleteNextPurchase
+// call came first. Restore brings back only purchases completed in this process.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Unibill;
+
+namespace Unibill
+{
+    public class PurchaseEvent
+    {
+        internal PurchaseEvent(PurchasableItem item, string receipt)
+        {
+            PurchasedItem = item;
+            Receipt = receipt;
+        }
+
+        public PurchasableItem PurchasedItem { get; }
+        public string Receipt { get; }
+    }
+
+    public class PurchaseFailedEvent
+    {
+        internal PurchaseFailedEvent(PurchasableItem item, string reason)
+        {
+            PurchasedItem = item;
+            Reason = reason;
+        }
+
+        public PurchasableItem PurchasedItem { get; }
+        public string Reason { get; }
+    }
+}
+
+public class PurchasableItem
+{
+    internal PurchasableItem(string id, string name, string description, decimal price, string isoCurrency)
+    {
+        Id = id;
+        this.name = name;
+        this.description = description;
+        localizedTitle = name;
+        localizedPriceString = price.ToString(CultureInfo.InvariantCulture);
+        isoCurrencySymbol = isoCurrency;
+        priceInLocalCurrency = price;
+    }
+
+    public string Id { get; }
+    public string name { get; }
+    public string description { get; }
+    public string localizedTitle { get; }
+    public string localizedPriceString { get; }
+    public string isoCurrencySymbol { get; }
+    public decimal priceInLocalCurrency { get; }
+}
+
+public static class Unibiller
+{
+    private static readonly Dictionary<string, PurchasableItem> catalogue = new Dictionary<string, PurchasableItem>();
+    private static readonly List<PurchaseEvent> completed = new List<PurchaseEvent>();
+    private static bool completeNext;
+
+    public static event Action<bool> onBillerReady;
+    public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
+    public static event Action<PurchaseFailedEvent> onPurchaseFailed;
+#pragma warning disable CS0067, CS0414 // never raised: the stand-in never cancels or defers
+    public static event Action<PurchasableItem> onPurchaseCancelled;
+    public static event Action<PurchasableItem> onPurchaseDeferred;
+#pragma warning restore CS0067, CS0414
+    public static event Action<bool> onTransactionsRestored;
+
+    public static bool Initialised { get; private set; }
+
+    public static void Initialise()
+    {
+        Initialised = true;
+        onBillerReady?.Invoke(true);
+    }
+
+    public static void AddItem(string id, string name, string description, decimal price, string isoCurrency)
+    {
+        catalogue[id] = new PurchasableItem(id, name, description, price, isoCurrency);
+    }
+
+    public static PurchasableItem GetPurchasableItemById(string id)
+    {
+        PurchasableItem item;
+        return id != null && catalogue.TryGetValue(id, out item) ? item : null;
+    }
+
+    // Test side only: the next purchase of a known item completes instead of failing.
+    public static void CompleteNextPurchase()
+    {
+        completeNext = true;
+    }
+
+    public static void initiatePurchase(string id)
+    {
+        PurchasableItem item = GetPurchasableItemById(id);
+        if (item == null)
+        {
+            Fail(null, "unknown item " + id);
+            return;
+        }
+        initiatePurchase(item);
+    }
+
+    public static void initiatePurchase(PurchasableItem item)
+    {
+        if (item == null || GetPurchasableItemById(item.Id) != item)
+        {
+            Fail(item, "unknown item");
+            return;
+        }
+        if (!Initialised || !completeNext)
+        {
+            Fail(item, "billing unavailable");
+            return;
+        }
+        completeNext = false;
+        string orderId = "order-" + (completed.Count + 1).ToString(CultureInfo.InvariantCulture);
+        JObject receipt = new JObject
+        {
+            ["orderId"] = orderId,
+            ["productId"] = item.Id,
+            ["signature"] = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(orderId + "|" + item.Id))).ToLowerInvariant()
+        };
+        PurchaseEvent e = new PurchaseEvent(item, receipt.ToString(Newtonsoft.Json.Formatting.None));
+        completed.Add(e);
+        onPurchaseCompleteEvent?.Invoke(e);
+    }
+
+    public static void restoreTransactions()
+    {
+        foreach (PurchaseEvent e in completed.ToArray())
+        {
+            onPurchaseCompleteEvent?.Invoke(e);
+        }
+        onTransactionsRestored?.Invoke(true);
+    }
+
+    public static void Reset()
+    {
+        catalogue.Clear();
+        completed.Clear();
+        completeNext = false;
+        Initialised = false;
+        onBillerReady = null;
+        onPurchaseCompleteEvent = null;
+        onPurchaseFailed = null;
+        onPurchaseCancelled = null;
+        onPurchaseDeferred = null;
+        onTransactionsRestored = null;
+    }
+
+    private static void Fail(PurchasableItem item, string reason)
+    {
+        onPurchaseFailed?.Invoke(new PurchaseFailedEvent(item, reason));
+    }
+}

@@ -50,9 +50,9 @@ public class AchievementManager : MonoBehaviour
         {
             if (achievement.Type.Equals(type))
             {
-                // Every achievement of the given type whose Number is at least the passed value is
+                // Every achievement of the given type whose Number the passed value has reached is
                 // published, so one call can report several achievements.
-                if (achievement.Number >= number)
+                if (number >= achievement.Number)
                 {
                     PublishAchievement(achievement.Name);
                 }

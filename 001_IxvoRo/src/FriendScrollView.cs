@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using WelnoVioLib;
 using IxvoRo.Platform_All;
 using System.Collections;
-using IxvoRo.Platform_All.NetWorking;
 using Facebook;
 
 public class FriendScrollView : MonoBehaviour 

@@ -1,13 +1,7 @@
-using IxvoRo.Platform_All.Utility; //for debugging
 using IxvoRo.Platform_All;
 using System.Diagnostics;
 using UnityEngine;
-using UnityEngine.UI;
 using IxvoRo.Platform_All.Advertisement;
-using GameSensePlugin;
-using GameSensePlugin.GameEvents;
-using GameSensePlugin.JsonBodyParams;
-using IxvoRo.Utility;
 
 
 /// <summary>

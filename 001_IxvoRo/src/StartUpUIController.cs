@@ -74,12 +74,12 @@ public class StartUpUIController : UIControllerHelper<StartUpUIController> {
 		{
 			// If this device id is already registered, the handler logs in instead and comes back
 			// here with the login result.
-			if(player.MSTS == CPlayerProfile.ENUM_MEMBERSTATUS.STATUS_UDIDEXIST.GetHashCode())
+			if(player.MSTS == CPlayerProfile.ENUM_MEMBERSTATUS.ALREADY_EXIST.GetHashCode())
 			{
 				Debug.Log("Player already registered, login in with the UDID instead");
 				WWWManager.PlayerLogin(SystemInfo.deviceUniqueIdentifier, RegisterPlayerHandler);
 			}
-			else if(player.MSTS == CPlayerProfile.ENUM_MEMBERSTATUS.STATUS_OK.GetHashCode())
+			else if(player.MSTS == CPlayerProfile.ENUM_MEMBERSTATUS.VALID.GetHashCode())
 			{
 				if(GameInstance.Instance.Player != null)
 				{

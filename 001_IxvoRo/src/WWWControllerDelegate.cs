@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 using System;
 using System.Collections;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 
 using WelnoVioLib;
 using Newtonsoft.Json;
-using UnityEngine.UI;
 
 /// <summary>
 /// Callback signatures for WWWManager requests. Each returns IEnumerator, so a handler can run as a

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace IxvoRo.Tests
+{
+    public class PlayerProfileTests
+    {
+        [Fact]
+        public void NewProfile_SavesEncrypted_LoadsBack_KeepsBackup_AndNeedsItsDevice()
+        {
+            Game.Restart();
+            GameInstance game = GameInstance.Instance;
+            string szPath = game.PlayerProfilePath;
+            byte[] first = File.ReadAllBytes(szPath);
+
+            Assert.True(game.LoadPlayerProfile());
+            Assert.Equal("0", game.Player.ID);
+            Assert.Equal("1.0.0", game.Player.Version);
+            Assert.Equal(1, game.Player.FirstTimePlay);
+            Assert.True(game.Player.SoundSettings && game.Player.MusicSettings);
+            Assert.False(game.Player.RemoveAds);
+            Assert.Equal(new[] { -1, -1, -1 }, game.Player.PastScores);
+
+            Assert.True(game.SavePlayerProfile());
+            Assert.Equal(first, File.ReadAllBytes(szPath + ".backup"));
+
+            string szDevice = Host.DeviceUniqueIdentifier;
+            Host.DeviceUniqueIdentifier = "another-device";
+            try
+            {
+                Assert.Throws<Exception>(() => game.LoadPlayerProfile());
+                Assert.Null(game.Player);
+            }
+            finally
+            {
+                Host.DeviceUniqueIdentifier = szDevice;
+                game.LoadPlayerProfile();
+            }
+        }
+
+        [Fact]
+        public void AddPlayerScore_KeepsBestThreeAndPoints_ClearKeepsScores()
+        {
+            Game.Restart();
+            GameInstance game = GameInstance.Instance;
+            foreach (int iScore in new[] { 50, 120, 80, 30 })
+            {
+                game.AddPlayerScore(iScore);
+            }
+            Assert.True(game.LoadPlayerProfile());
+            Assert.Equal(new[] { 120, 80, 50 }, game.Player.PastScores);
+            Assert.Equal(280, game.Player.Experiences);
+
+            game.ClearAccumulatedPlayerScore();
+            Assert.True(game.LoadPlayerProfile());
+            Assert.Equal(0, game.Player.Experiences);
+            Assert.Equal(new[] { 120, 80, 50 }, game.Player.PastScores);
+        }
+
+        [Fact]
+        public void PropertyChange_ReachesGameInstanceHandler()
+        {
+            Game.Restart();
+            Host.Log.Clear();
+
+            GameInstance.Instance.Player.NickName = "Kim";
+
+            Assert.Contains("PlayerProfile::PropertyChanged(NickName) = Kim", Host.Log);
+            Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+        }
+    }
+}

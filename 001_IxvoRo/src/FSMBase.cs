@@ -24,6 +24,7 @@ public class FSMBase : MonoBehaviour
             {
                 return;
             }
+            m_hEntering = null;
 
             Enum eOldState = m_eState;
             m_eState = value;
@@ -55,10 +56,17 @@ public class FSMBase : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Steps the state's EnterState; a later state change stops it, so a state left while it was
+    /// still being entered does not go on setting itself up.
+    /// </summary>
     private IEnumerator EnterState(IEnumerator hEnter)
     {
         m_hEntering = hEnter;
-        yield return StartCoroutine(hEnter);
+        while (m_hEntering == hEnter && hEnter.MoveNext())
+        {
+            yield return hEnter.Current;
+        }
 
         if (m_hEntering == hEnter)
         {

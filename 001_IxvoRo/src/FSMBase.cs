@@ -63,14 +63,20 @@ public class FSMBase : MonoBehaviour
     private IEnumerator EnterState(IEnumerator hEnter)
     {
         m_hEntering = hEnter;
-        while (m_hEntering == hEnter && hEnter.MoveNext())
+        try
         {
-            yield return hEnter.Current;
+            while (m_hEntering == hEnter && hEnter.MoveNext())
+            {
+                yield return hEnter.Current;
+            }
         }
-
-        if (m_hEntering == hEnter)
+        finally
         {
-            m_hEntering = null;
+            // Also when the state's set-up throws: the state is then entered as far as it went.
+            if (m_hEntering == hEnter)
+            {
+                m_hEntering = null;
+            }
         }
     }
 

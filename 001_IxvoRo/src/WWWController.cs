@@ -427,6 +427,9 @@ public class WWWController : MonoBehaviour
 			
 			JsonDeserialize<bool>(szInput, out bResult); 
 			Debug.Log("Result = " + bResult.ToString()); 
+
+			if( null != m_hWWWHandler )
+				StartCoroutine(m_hWWWHandler(bResult));
 		}
 		
 		EndLoadingBar();
@@ -1074,7 +1077,7 @@ public class WWWController : MonoBehaviour
 		client.WWWHandler = PostPlayerGameDataHandler;
 		// ...../postPlayerGameData/<game id>/<type name>/<player id>/<score> --------------------
 		string szUrl = string.Format("http://{0}/PlayerRESTService/postPlayerGameData/{1}/{2}/{3}/{4}", ServerURL, 2
-		                             ,"1", GameInstance.Instance.Player.ID, GamePoints);
+		                             ,"1", PlayerID, GamePoints);
 		client.WebPost( szUrl, form, SERVER_TIMEOUT );		
 	}
 	

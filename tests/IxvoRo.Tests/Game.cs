@@ -24,6 +24,9 @@ namespace IxvoRo.Tests
         {
             if (Server != null)
             {
+                // What the last test set going (a screen being entered, a reply on its way) ends
+                // before the next one starts.
+                Host.RunUntil(() => false, 2f);
                 return;
             }
             Host.PersistentDataPath = NewFolder();

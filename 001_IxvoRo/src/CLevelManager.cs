@@ -100,10 +100,15 @@ public class CLevelManager
                 {
                     if (bAfterDeserialize)
                     {
-                        // After loading, the -1 placeholder is dropped, leaving only real levels.
+                        // After loading, the -1 placeholder is dropped, leaving only real levels,
+                        // and each level's "DUMMY" markers are removed.
                         if (LevelPools[i].ContainsKey(-1))
                         {
                             LevelPools[i].Remove(-1);
+                        }
+                        foreach (CLevel level in LevelPools[i].Values)
+                        {
+                            level.RoundupData(true);
                         }
                     }
                     else

@@ -153,7 +153,7 @@ public class MainGameController : MonoBehaviour
     public void quitHowToPlay(GameObject Go)
     {
         Transform tweenObj = Go.transform.parent;
-        tweenObj.GetComponent<TweenScale>().AddOnFinished(GameReady);
+        tweenObj.GetComponent<TweenScale>().AddOnFinished(delegate { gameState = GameState.ready; });
         SelfDestroy omae =tweenObj.GetComponent<SelfDestroy>();
         tweenObj.GetComponent<TweenScale>().AddOnFinished(omae.selfDestroy);
         tweenObj.GetComponent<TweenScale>().PlayReverse();
@@ -381,7 +381,7 @@ public class MainGameController : MonoBehaviour
 							isFinish = false;
 						} else {
 							foreach (TargetObject _tempTarObj in targetObj) {
-								_tempTarObj.CanHit = false;
+								if (_tempTarObj.player == i) _tempTarObj.CanHit = false;
 							}
 							TimeUpLabel [i].gameObject.SetActive (true);
 							TimeUpLabel [i].GetComponent<TweenRotation> ().PlayForward ();
@@ -443,6 +443,7 @@ public class MainGameController : MonoBehaviour
 						    FeverAlpha[i].ResetToBeginning();
 						    FeverAlpha[i].PlayForward();
 
+						    TargetNow[i]++;
 						    CreateTargetObj(i);
 
 					    }else {
@@ -640,13 +641,13 @@ public class MainGameController : MonoBehaviour
 
 			if (player == 1) {
 				// Time bonus targets appear only in single player. Each spawn has a 5% chance, or
-				// a pending AddTime request forces one. They never appear during fever or in
-				// challenge mode.
+				// a pending AddTime request forces one (it stays pending until a critter that can
+				// carry the bonus spawns). They never appear during fever or in challenge mode.
 				if (Random.Range(0, feverMax) < 5 || AddTime[playerNo]) {
 						if (!isFeverMode[playerNo] && GameController.GetState() != GameControllerHelper.GameState.ChallengeMode)
 						{
 							NewObj.addTimeBonus ();
-                            AddTime[playerNo] = false;
+                            AddTime[playerNo] = AddTime[playerNo] && !NewObj.AddTime;
 						}
 					}
 			}

@@ -118,7 +118,7 @@ public class ScoreSimulation:MonoBehaviour {
     System.Collections.IEnumerator RandomPlayerCallback(CPlayerProfile player) {
         // Drawing our own profile triggers another random request, and this repeats until a
         // different player comes back.
-        if (player.FB == GameInstance.Instance.Player.FacebookID) { 
+        if (player.ID == GameInstance.Instance.Player.ID) { 
             // Rentry
             WWWManager.RandomGetPlayer(RandomPlayerCallback);
         }

@@ -5,13 +5,18 @@ using UnityEngine;
 /// <summary>
 /// Does the Unity player's part: builds the first scene's objects that the start code looks up,
 /// points the game at the game server on this machine, and runs frames paced to the clock.
-/// Usage: dotnet run --project example [seconds]
+/// Usage: dotnet run --project example [seconds] [data folder]
 /// </summary>
 public static class Program
 {
     public static void Main(string[] args)
     {
         float fSeconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
+        if (args.Length > 1)
+        {
+            // The device's own data folder, where the saved profile lives.
+            Host.PersistentDataPath = args[1];
+        }
         Host.EchoLog = true;
 
         GameStart start = new GameObject("GameStart").AddComponent<GameStart>();

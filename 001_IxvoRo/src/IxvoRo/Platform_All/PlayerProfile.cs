@@ -145,7 +145,6 @@ namespace IxvoRo.Platform_All
         /// </summary>
         public void AddScore(int iScore)
         {
-            RoundUpStructure(false);
             for (int i = 0; i < m_aPastScores.Length; ++i)
             {
                 if (-1 == m_aPastScores[i] || iScore > m_aPastScores[i])

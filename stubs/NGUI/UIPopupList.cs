@@ -12,6 +12,7 @@ public class UIPopupList : MonoBehaviour
     public List<string> items = new List<string>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    [SerializeField]
     private string mValue;
 
     public string value

@@ -45,11 +45,13 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
+    [field: SerializeField]
     public string text { get; set; } = "";
 }
 
 public class UIBasicSprite : UIWidget
 {
+    [SerializeField]
     private float mFillAmount = 1f;
 
     public float fillAmount
@@ -58,6 +60,7 @@ public class UIBasicSprite : UIWidget
         set { mFillAmount = Mathf.Clamp01(value); }
     }
 
+    [field: SerializeField]
     public bool invert { get; set; }
 }
 
@@ -67,6 +70,7 @@ public class UISprite : UIBasicSprite
 
 public class UITexture : UIBasicSprite
 {
+    [field: SerializeField]
     public Texture mainTexture { get; set; }
 }
 
@@ -81,6 +85,7 @@ public class UIRoot : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
+    [SerializeField]
     private float mValue;
 
     public float value
@@ -95,6 +100,7 @@ public class UIProgressBar : MonoBehaviour
 /// </summary>
 public class UIInput : MonoBehaviour
 {
+    [SerializeField]
     private string mValue = "";
 
     public string value

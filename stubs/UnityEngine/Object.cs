@@ -89,21 +89,45 @@ namespace UnityEngine
             return clone;
         }
 
-        // Copies every instance field declared below Component (the engine's bookkeeping stays),
-        // skipping [NonSerialized] fields and delegates, as Unity's serializer would.
+        // Copies what Unity serializes into a clone: all the state of the engine's own components
+        // (not delegates), and of a script's fields those that are public or marked [SerializeField],
+        // of serializable types, and neither readonly nor [NonSerialized]. Every other field keeps
+        // the value that the clone's own construction gave it.
         private static void CopyFields(object source, object clone, Dictionary<object, object> map)
         {
             for (Type t = source.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
             {
+                bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    if (engine ? !typeof(Delegate).IsAssignableFrom(f.FieldType) : Serialized(f))
                     {
-                        continue;
+                        f.SetValue(clone, Repoint(f.GetValue(source), map));
                     }
-                    f.SetValue(clone, Repoint(f.GetValue(source), map));
                 }
             }
+        }
+
+        private static bool Serialized(FieldInfo f)
+        {
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly
+                && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType);
+        }
+
+        // Engine objects, enums, the engine's value types and [Serializable] types (not delegates), alone
+        // or in an array or a List; no other generic type (so no dictionary).
+        private static bool Serializable(Type type)
+        {
+            if (type.IsArray)
+            {
+                return type.GetArrayRank() == 1 && Serializable(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                return type.GetGenericTypeDefinition() == typeof(List<>) && Serializable(type.GetGenericArguments()[0]);
+            }
+            return typeof(Object).IsAssignableFrom(type) || type.IsEnum || type.IsValueType && type.Namespace == typeof(Object).Namespace
+                || (type.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(type);
         }
 
         private static object Repoint(object value, Dictionary<object, object> map)
@@ -211,6 +235,11 @@ namespace UnityEngine
         public readonly string header;
 
         public HeaderAttribute(string header) => this.header = header;
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

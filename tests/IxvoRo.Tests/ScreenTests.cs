@@ -290,7 +290,9 @@ namespace IxvoRo.Tests
             FB.Logout();
             FB.SetLocalAccount("fb-me", "Me", new Dictionary<string, string> { { "fb-ann", "Ann" }, { "fb-bob", "Bob" } });
 
-            FriendScrollView view = Friends();
+            RankingPanel();
+            MainPanel menu = Menu();
+            FriendScrollView view = OpenRanking(menu);
             Assert.True(Game.Wait(() => view.FriendsGrid.childCount == 2));
             IEnumerable<FriendItem> rows = Enumerable.Range(0, 2).Select(i => view.FriendsGrid.GetChild(i).GetComponent<FriendItem>());
             Assert.Equal("NO. 1 500 PT Ann|NO. 2 300 PT Bob", string.Join("|", rows.Select(r => r.Number.text + " " + r.Score.text + " " + r.Name.text)));
@@ -298,13 +300,17 @@ namespace IxvoRo.Tests
 
             FB.Logout();
             FB.SetLocalAccount("fb-me", "Me", null);
-            view = Friends();
-            Assert.True(Game.Wait(() => view.NoFriendsMsg.gameObject.activeSelf));
-            Assert.True(view.BtnInvite.gameObject.activeSelf);
-            Assert.Equal(0, view.FriendsGrid.childCount);
+            for (int i = 0; i < 2; i++)
+            {
+                view = OpenRanking(menu);
+                Assert.True(Game.Wait(() => view.NoFriendsMsg.gameObject.activeSelf));
+                Assert.True(view.BtnInvite.gameObject.activeSelf);
+                Assert.Equal(0, view.FriendsGrid.childCount);
+            }
             FB.SetLocalAccount(null, null, null);
             FB.Logout();
             Host.AddResource("Prefabs/NewUI/LeaderBoard/friendItem", null);
+            Host.AddResource("Prefabs/NewUI/RankingPanel", null);
         }
 
         internal static T Part<T>(GameObject root, string szPath) where T : Component
@@ -418,7 +424,8 @@ namespace IxvoRo.Tests
             return result;
         }
 
-        private static FriendScrollView Friends()
+        // The ranking panel's prefab, as MainPanel's ranking button loads it.
+        private static void RankingPanel()
         {
             GameObject root = new GameObject("RankingPanel");
             FriendScrollView view = root.AddComponent<FriendScrollView>();
@@ -430,8 +437,15 @@ namespace IxvoRo.Tests
             view.NoFriendsMsg.gameObject.SetActive(false);
             view.LBInvite.gameObject.SetActive(false);
             view.BtnInvite.gameObject.SetActive(false);
+            Host.AddResource("Prefabs/NewUI/RankingPanel", root);
+        }
+
+        private static FriendScrollView OpenRanking(MainPanel menu)
+        {
+            menu.SetClickAvailiable(true);
+            Click(menu, "btn_ranking");
             Host.Frame();
-            return view;
+            return menu.transform.GetChild(menu.transform.childCount - 1).GetComponent<FriendScrollView>();
         }
 
         private static void Ranked(string szUdid, string szFB, int iScore)

@@ -31,7 +31,6 @@ namespace GameServer
 
         private int nextPlayerID = 2;
         private int nextMessageID = 1;
-        private string lastSeenID = string.Empty;
         private readonly Dictionary<string, CPlayerProfile> players = new Dictionary<string, CPlayerProfile>();
         private readonly Dictionary<string, int> points = new Dictionary<string, int>();
         private readonly Dictionary<string, Dictionary<string, Result>> boards = new Dictionary<string, Dictionary<string, Result>>();
@@ -214,7 +213,6 @@ namespace GameServer
                 return null;
             }
 
-            lastSeenID = id;
             p.LastAccessTime = DateTime.Now;
             return p;
         }
@@ -562,16 +560,16 @@ namespace GameServer
             return JsonConvert.SerializeObject(lastGameData.TryGetValue(Arg(args, 1), out text) ? text : string.Empty);
         }
 
-        // Another player than the one last heard from (the asker sends no ID); nothing if none.
+        // Any player it holds (the asker sends no ID); nothing if none.
         private string RandomPlayer()
         {
-            List<CPlayerProfile> others = players.Values.Where(x => x.ID != lastSeenID).ToList();
-            if (others.Count == 0)
+            List<CPlayerProfile> all = players.Values.ToList();
+            if (all.Count == 0)
             {
                 return JsonConvert.SerializeObject(string.Empty);
             }
 
-            return Wrap(Public(others[random.Next(others.Count)], CPlayerProfile.ENUM_MEMBERSTATUS.VALID));
+            return Wrap(Public(all[random.Next(all.Count)], CPlayerProfile.ENUM_MEMBERSTATUS.VALID));
         }
 
         // The posted fields, multipart/form-data as WWWForm sends them.

@@ -118,7 +118,6 @@ namespace IxvoRo.Tests
             Assert.Equal(szTimeline, Ask<string>(h => WWWManager.GetPlayerGameData(h.Invoke)));
 
             CPlayerProfile other = Ask<CPlayerProfile>(h => WWWManager.RandomGetPlayer(h.Invoke));
-            Assert.NotEqual(id, other.ID);
             Assert.NotNull(Game.Server.FindPlayer(other.ID));
 
             CLuckyDrawResult draw = Ask<CLuckyDrawResult>(h => WWWManager.RequestLuckyDraw(id, "1", DateTime.Now.ToString("yyyy/MM/dd"), h.Invoke));

@@ -152,7 +152,6 @@ public class ScoreSimulation:MonoBehaviour {
 	public void CustomUpdate() {
         if(!finish){
             timer += Time.deltaTime;
-            ScoreText.text = ScoreNow.ToString();
 			// At each full deltaRecord second the score snaps to the recorded sample, so drift
 			// from the random steps never builds up.
 			if(Mathf.FloorToInt(timer/deltaRecord) > RecordCycle){
@@ -189,6 +188,7 @@ public class ScoreSimulation:MonoBehaviour {
             else{
                 TimeStop -= Time.deltaTime;
             }
+            ScoreText.text = ScoreNow.ToString();
         }
 	}
 	

@@ -106,7 +106,7 @@ namespace IxvoRo.Tests
 
             Assert.True(Game.Wait(() => c.gameState == MainGameController.GameState.gameOver, 70));
             challengeResult result = Panel<challengeResult>("CHALLENGEPANEL");
-            Assert.Equal(new[] { "30", "10", Localization.Get("Lose") }, new[] { result.RivalScore.text, result.PlayerScore.text, result.ResultLabel.text });
+            Assert.Equal(new[] { "30", "30", "10", Localization.Get("Lose") }, new[] { r.Simulation.ScoreText.text, result.RivalScore.text, result.PlayerScore.text, result.ResultLabel.text });
             string timeline = null;
             Assert.True(Game.Wait(() => (timeline = Answer<string>(f => WWWManager.GetPlayerGameData(d => f(d)))) != "5,12,30,"));
             Assert.Matches("^(0,)+(10,)+$", timeline);
@@ -163,11 +163,13 @@ namespace IxvoRo.Tests
             r.Touch(at, TouchPhase.Ended);
             Assert.Equal(-19, c.Score[0]);
             Assert.Equal(carrot.PicTween.to, carrot.Pic.localPosition);
+            Host.ReportedProgress.Clear();
             r.Hit(carrot);
             int points = carrot.RecievePoint[c.getHammer(0)];
             r.Touch(at + Vector3.up * 2.1f, TouchPhase.Moved);
             Assert.Equal(-19 + points, c.Score[0]);
             Assert.DoesNotContain(carrot, c.targetObj);
+            Assert.True(Game.Wait(() => Host.ReportedProgress.Exists(p => p.Key == "ACH_CARROTS_1")));
             r.Leave();
         }
 

@@ -2,15 +2,11 @@ using Unibill;
 using IxvoRo.Platform_All;
 
 /// <summary>
-/// Starts Unibill with PaymentManager's items and hands its purchase events on to
-/// PaymentManager and TransactionToAnalyticsManager.
+/// Starts Unibill, which reads its items from its inventory file, and hands its purchase events
+/// on to PaymentManager and TransactionToAnalyticsManager.
 /// </summary>
 public static class UnibillManager
 {
-    // The store's listed price of the remove-ads pack.
-    private const decimal ITEM_PRICE = 0.99m;
-    private const string ITEM_CURRENCY = "USD";
-
     private static bool m_bStarted = false;
 
     /// <summary>
@@ -23,11 +19,6 @@ public static class UnibillManager
             return;
         }
         m_bStarted = true;
-
-        foreach (PaymentItemInfo item in PaymentManager.PaymentItems)
-        {
-            Unibiller.AddItem(item.unibillID, item.itemName, item.itemDescription, ITEM_PRICE, ITEM_CURRENCY);
-        }
 
         Unibiller.onBillerReady += OnBillerReady;
         Unibiller.onPurchaseCompleteEvent += OnPurchased;

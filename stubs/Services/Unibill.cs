@@ -1,5 +1,5 @@
-// Stand-in for the Unibill in-app purchase plugin: a catalogue defined with AddItem, and a
-// biller that answers unpaid: every purchase fails, unless a test's own CompleteNextPurchase
+// Stand-in for the Unibill in-app purchase plugin: the catalogue read from the game's inventory
+// data file (Resources/unibillInventory.json), and a biller that answers unpaid: every purchase fails, unless a test's own CompleteNextPurchase
 // call came first. Restore brings back only purchases completed in this process.
 using System;
 using System.Collections.Generic;
@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using Unibill;
+using UnityEngine;
 
 namespace Unibill
 {
@@ -77,13 +78,13 @@ public static class Unibiller
 
     public static void Initialise()
     {
+        foreach (JObject item in JArray.Parse(((TextAsset)Resources.Load("unibillInventory")).text))
+        {
+            string id = (string)item["id"];
+            catalogue[id] = new PurchasableItem(id, (string)item["name"], (string)item["description"], (decimal)item["price"], (string)item["currency"]);
+        }
         Initialised = true;
         onBillerReady?.Invoke(true);
-    }
-
-    public static void AddItem(string id, string name, string description, decimal price, string isoCurrency)
-    {
-        catalogue[id] = new PurchasableItem(id, name, description, price, isoCurrency);
     }
 
     public static PurchasableItem GetPurchasableItemById(string id)

@@ -27,7 +27,7 @@ namespace IxvoRo.Tests
             Assert.True(GameInstance.Instance.LoadPlayerProfile());
             Assert.True(GameInstance.Instance.Player.RemoveAds);
             Assert.False(BannerView.Created.Last().Shown);
-            Assert.Contains(GameAnalytics.Events, e => e.StartsWith("business:"));
+            Assert.Contains(GameAnalytics.Events, e => e.StartsWith("business:USD|99|Stack Of Golden Bones|1965789937|"));
             Assert.Single(Chartboost.TrackedPurchases);
             Assert.Contains(GoogleAnalyticsV3.Hits, h => h.StartsWith("transaction:"));
         }

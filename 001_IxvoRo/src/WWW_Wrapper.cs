@@ -42,11 +42,11 @@ public class WWW_Wrapper
         string szResponse = string.Empty;
         if (!hWWW.isDone)
         {
-            Debug.Log("WWW_Wrapper: " + szUrl + " timed out");
+            Debug.Log("WWW_Wrapper::WaitForResponse() - " + szUrl + " timed out");
         }
         else if (!string.IsNullOrEmpty(hWWW.error))
         {
-            Debug.Log("WWW_Wrapper: " + szUrl + " failed: " + hWWW.error);
+            Debug.Log("WWW_Wrapper::WaitForResponse() - " + szUrl + " failed: " + hWWW.error);
         }
         else
         {

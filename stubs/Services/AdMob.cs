@@ -8,14 +8,7 @@ namespace GoogleMobileAds.Api
 
     public sealed class AdSize
     {
-        public static readonly AdSize SmartBanner = new AdSize("SmartBanner");
-
-        private AdSize(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public class AdRequest
@@ -35,15 +28,9 @@ namespace GoogleMobileAds.Api
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            AdUnitId = adUnitId;
-            Size = adSize;
-            Position = position;
             Created.Add(this);
         }
 
-        public string AdUnitId { get; }
-        public AdSize Size { get; }
-        public AdPosition Position { get; }
         public bool Loaded { get; private set; }
         public bool Shown { get; private set; }
         public bool Destroyed { get; private set; }

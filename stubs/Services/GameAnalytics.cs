@@ -18,7 +18,6 @@ namespace GameAnalyticsSDK
     public static class GameAnalytics
     {
         public static List<string> Events = new List<string>();
-        public static string CustomDimension01;
 
         public static void NewBusinessEventGooglePlay(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string signature)
         {
@@ -42,13 +41,11 @@ namespace GameAnalyticsSDK
 
         public static void SetCustomDimension01(string customDimension)
         {
-            CustomDimension01 = customDimension;
         }
 
         public static void Reset()
         {
             Events.Clear();
-            CustomDimension01 = null;
         }
     }
 }

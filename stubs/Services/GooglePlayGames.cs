@@ -7,11 +7,6 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled { get; set; }
 
-        public static bool Activated
-        {
-            get { return instance != null; }
-        }
-
         public static PlayGamesPlatform Activate()
         {
             if (instance == null)
@@ -19,12 +14,6 @@ namespace GooglePlayGames
                 instance = new PlayGamesPlatform();
             }
             return instance;
-        }
-
-        public static void Reset()
-        {
-            instance = null;
-            DebugLogEnabled = false;
         }
     }
 }

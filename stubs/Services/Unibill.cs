@@ -1,6 +1,7 @@
 // Stand-in for the Unibill in-app purchase plugin: the catalogue read from the game's inventory
-// data file (Resources/unibillInventory.json), and a biller that answers unpaid: every purchase fails, unless a test's own CompleteNextPurchase
-// call came first. Restore brings back only purchases completed in this process.
+// data file (Resources/unibillInventory.json), and a biller that answers unpaid: every purchase
+// fails, unless a test's own CompleteNextPurchase call came first. Restore brings back only
+// purchases completed in this process.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,14 +27,6 @@ namespace Unibill
 
     public class PurchaseFailedEvent
     {
-        internal PurchaseFailedEvent(PurchasableItem item, string reason)
-        {
-            PurchasedItem = item;
-            Reason = reason;
-        }
-
-        public PurchasableItem PurchasedItem { get; }
-        public string Reason { get; }
     }
 }
 
@@ -87,39 +80,20 @@ public static class Unibiller
         onBillerReady?.Invoke(true);
     }
 
-    public static PurchasableItem GetPurchasableItemById(string id)
-    {
-        PurchasableItem item;
-        return id != null && catalogue.TryGetValue(id, out item) ? item : null;
-    }
-
     // Test side only: the next purchase of a known item completes instead of failing.
     public static void CompleteNextPurchase()
     {
         completeNext = true;
     }
 
+    // An unknown item, or any item while billing is unavailable (not initialised, or no test
+    // call came first), fails.
     public static void initiatePurchase(string id)
     {
-        PurchasableItem item = GetPurchasableItemById(id);
-        if (item == null)
+        PurchasableItem item;
+        if (id == null || !catalogue.TryGetValue(id, out item) || !Initialised || !completeNext)
         {
-            Fail(null, "unknown item " + id);
-            return;
-        }
-        initiatePurchase(item);
-    }
-
-    public static void initiatePurchase(PurchasableItem item)
-    {
-        if (item == null || GetPurchasableItemById(item.Id) != item)
-        {
-            Fail(item, "unknown item");
-            return;
-        }
-        if (!Initialised || !completeNext)
-        {
-            Fail(item, "billing unavailable");
+            onPurchaseFailed?.Invoke(new PurchaseFailedEvent());
             return;
         }
         completeNext = false;
@@ -156,10 +130,5 @@ public static class Unibiller
         onPurchaseCancelled = null;
         onPurchaseDeferred = null;
         onTransactionsRestored = null;
-    }
-
-    private static void Fail(PurchasableItem item, string reason)
-    {
-        onPurchaseFailed?.Invoke(new PurchaseFailedEvent(item, reason));
     }
 }

@@ -6,15 +6,11 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static string AppId;
-        public static bool TestMode;
         public static bool Initialized;
         public static int Shown;
 
         public static void Initialize(string appId, bool testMode)
         {
-            AppId = appId;
-            TestMode = testMode;
             Initialized = true;
         }
 
@@ -29,14 +25,6 @@ namespace UnityEngine.Advertisements
             {
                 Shown++;
             }
-        }
-
-        public static void Reset()
-        {
-            AppId = null;
-            TestMode = false;
-            Initialized = false;
-            Shown = 0;
         }
     }
 }

@@ -118,31 +118,6 @@ namespace UnityEngine
             return condition();
         }
 
-        public static void Reset()
-        {
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                foreach (Component c in go.components)
-                {
-                    c.destroyed = true;
-                }
-            }
-            objects.Clear();
-            behaviours.Clear();
-            coroutines.Clear();
-            pendingDestroy.Clear();
-            clock = 0;
-            frames = 0;
-            Input.Clear();
-            Log.Clear();
-            QuitRequested = false;
-            ReportedProgress.Clear();
-            Resources.assets.Clear();
-            SetLocalUser(null, null);
-            Screen.SetResolution(720, 1280, true);
-        }
-
         // For tests: an object standing in for an asset (a prefab) that Resources.Load gives for
         // path; a prefab is kept out of the scene, and its copies start active.
         public static void AddResource(string path, Object asset)
@@ -167,13 +142,11 @@ namespace UnityEngine
         public static float time => (float)Host.clock;
         public static float deltaTime => Host.FrameTime;
         public static float realtimeSinceStartup => (float)Host.wall.Elapsed.TotalSeconds;
-        public static int frameCount => Host.frames;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Write(message == null ? "Null" : message.ToString());
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception exception) => Write("Exception: " + exception);
 

@@ -11,7 +11,6 @@ namespace UnityEngine.SocialPlatforms
         string id { get; }
         string userName { get; }
         Texture2D image { get; }
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 }
@@ -49,7 +48,6 @@ namespace UnityEngine
         public string id => m_authenticated ? m_id : "";
         public string userName => m_authenticated ? m_userName : "";
         public Texture2D image => null;
-        public bool authenticated => m_authenticated;
 
         public void Authenticate(Action<bool> callback)
         {

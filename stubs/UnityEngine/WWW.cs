@@ -52,10 +52,8 @@ namespace UnityEngine
             }
         }
 
-        public string url => m_url;
         public bool isDone => m_done;
         public string error => m_done ? m_error : null;
-        public byte[] bytes => m_done ? m_bytes : null;
         public string text => m_done && m_bytes != null ? Encoding.UTF8.GetString(m_bytes).TrimStart('\uFEFF') : "";
 
         // No image decoding: a finished download gives a blank texture.

@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using GameServer;
 using UnityEngine;
+using Xunit;
 
 namespace IxvoRo.Tests
 {
@@ -53,6 +55,31 @@ namespace IxvoRo.Tests
         public static bool Wait(Func<bool> condition, float fSeconds = 10f)
         {
             return Host.RunUntil(condition, fSeconds);
+        }
+
+        /// <summary>
+        /// Sends a request with a handler that keeps its answer, and waits for that answer.
+        /// </summary>
+        public static T Ask<T>(Action<Func<T, IEnumerator>> request)
+        {
+            bool bDone = false;
+            T result = default(T);
+            request(r => { result = r; bDone = true; return Done(); });
+            Assert.True(Wait(() => bDone));
+            return result;
+        }
+
+        /// <summary>
+        /// A handler's coroutine with nothing left to do.
+        /// </summary>
+        public static IEnumerator Done()
+        {
+            yield break;
+        }
+
+        public static string Text(Transform label)
+        {
+            return label.GetComponent<UILabel>().text;
         }
 
         public static string NewFolder()

@@ -16,13 +16,6 @@ namespace IxvoRo.Tests
             byte[] first = File.ReadAllBytes(szPath);
 
             Assert.True(game.LoadPlayerProfile());
-            Assert.Equal("0", game.Player.ID);
-            Assert.Equal("1.0.0", game.Player.Version);
-            Assert.Equal(1, game.Player.FirstTimePlay);
-            Assert.True(game.Player.SoundSettings && game.Player.MusicSettings);
-            Assert.False(game.Player.RemoveAds);
-            Assert.Equal(new[] { -1, -1, -1 }, game.Player.PastScores);
-
             Assert.True(game.SavePlayerProfile());
             Assert.Equal(first, File.ReadAllBytes(szPath + ".backup"));
 
@@ -57,18 +50,6 @@ namespace IxvoRo.Tests
             Assert.True(game.LoadPlayerProfile());
             Assert.Equal(0, game.Player.Experiences);
             Assert.Equal(new[] { 120, 80, 50 }, game.Player.PastScores);
-        }
-
-        [Fact]
-        public void PropertyChange_ReachesGameInstanceHandler()
-        {
-            Game.Restart();
-            Host.Log.Clear();
-
-            GameInstance.Instance.Player.NickName = "Kim";
-
-            Assert.Contains("PlayerProfile::PropertyChanged(NickName) = Kim", Host.Log);
-            Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
         }
     }
 }

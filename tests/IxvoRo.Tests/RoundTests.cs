@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using IxvoRo.Platform_All;
 using UnityEngine;
@@ -9,24 +8,9 @@ namespace IxvoRo.Tests
 {
     public class RoundTests
     {
-        private static IEnumerator None => new object[0].GetEnumerator();
-
-        private static T Answer<T>(System.Action<System.Func<T, IEnumerator>> ask) where T : class
-        {
-            T answer = null;
-            ask(a => { answer = a; return None; });
-            Assert.True(Game.Wait(() => answer != null));
-            return answer;
-        }
-
         private static T Panel<T>(string name) where T : Component
         {
             return GameObject.Find(name).GetComponent<T>();
-        }
-
-        private static string Text(Transform label)
-        {
-            return label.GetComponent<UILabel>().text;
         }
 
         [Fact]
@@ -51,9 +35,9 @@ namespace IxvoRo.Tests
 
             Assert.True(Game.Wait(() => c.gameState == MainGameController.GameState.gameOver, 70));
             Assert.Equal(experiences + c.Score[0], player.Experiences);
-            Assert.Equal(c.Score[0].ToString(), Text(Panel<SinglePlayerResult>("SinglePlayerResultPanel(Clone)").CurrentScore));
+            Assert.Equal(c.Score[0].ToString(), Game.Text(Panel<SinglePlayerResult>("SinglePlayerResultPanel(Clone)").CurrentScore));
             Game.Wait(() => false, 0.5f);
-            CLeaderBoardResult board = Answer<CLeaderBoardResult>(f => WWWManager.GetLeaderBoard("23", player.ID, 0, 100, true, b => f(b)));
+            CLeaderBoardResult board = Game.Ask<CLeaderBoardResult>(h => WWWManager.GetLeaderBoard("23", player.ID, 0, 100, true, h.Invoke));
             Assert.True(int.Parse(board.PL.Single(row => row.PID.ToString() == player.ID).REST) >= c.Score[0]);
             player.FirstTimePlay = firstTime;
             r.Leave();
@@ -87,7 +71,7 @@ namespace IxvoRo.Tests
             Assert.InRange(c.Score[0], 70, 74);
             Assert.True(Game.Wait(() => c.gameState == MainGameController.GameState.gameOver));
             TwoPlayerResult result = Panel<TwoPlayerResult>("TwoPlayerResultPanel(Clone)");
-            Assert.Equal(new[] { c.Score[0].ToString(), "400" }, new[] { Text(result.P1Score), Text(result.P2Score) });
+            Assert.Equal(new[] { c.Score[0].ToString(), "400" }, new[] { Game.Text(result.P1Score), Game.Text(result.P2Score) });
             r.Leave();
         }
 
@@ -95,8 +79,8 @@ namespace IxvoRo.Tests
         public void Challenge_ReplaysTheRivalsTimeline_ThenShowsBothScoresAndPostsTheOwn()
         {
             Round.Menu();
-            Answer<CPlayerProfile>(f => WWWManager.RegisterAnonymousPlayer("Rival", p => f(p)));
-            Answer<string>(f => WWWManager.PostPlayerGameData(GameInstance.Instance.Player.ID, 30, "5,12,30,", b => f(b.ToString())));
+            Game.Ask<CPlayerProfile>(h => WWWManager.RegisterAnonymousPlayer("Rival", h.Invoke));
+            Game.Ask<bool>(h => WWWManager.PostPlayerGameData(GameInstance.Instance.Player.ID, 30, "5,12,30,", h.Invoke));
             Round r = Round.Enter(GameControllerHelper.GameState.ChallengeMode, 1);
             MainGameController c = r.Controller;
             r.Begin();
@@ -108,7 +92,7 @@ namespace IxvoRo.Tests
             challengeResult result = Panel<challengeResult>("CHALLENGEPANEL");
             Assert.Equal(new[] { "30", "30", "10", Localization.Get("Lose") }, new[] { r.Simulation.ScoreText.text, result.RivalScore.text, result.PlayerScore.text, result.ResultLabel.text });
             string timeline = null;
-            Assert.True(Game.Wait(() => (timeline = Answer<string>(f => WWWManager.GetPlayerGameData(d => f(d)))) != "5,12,30,"));
+            Assert.True(Game.Wait(() => (timeline = Game.Ask<string>(h => WWWManager.GetPlayerGameData(h.Invoke))) != "5,12,30,"));
             Assert.Matches("^(0,)+(10,)+$", timeline);
             Assert.InRange(timeline.Split(',').Length - 1, 59, 60);
             r.Leave();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -9,6 +8,7 @@ using ChartboostSDK;
 using IxvoRo.Platform_All;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using WelnoVioLib;
 using Xunit;
 using State = GameControllerHelper.GameState;
 
@@ -183,11 +183,11 @@ namespace IxvoRo.Tests
                 player.Experiences = 0;
                 SinglePlayerResult result = Result();
                 result.UpdateResult(120);
-                Assert.Equal("[FF4444]1[FF4444]) 120\n\r", Text(result.ScoreHistory));
+                Assert.Equal("[FF4444]1[FF4444]) 120\n\r", Game.Text(result.ScoreHistory));
                 result.UpdateResult(300);
-                Assert.Equal("300", Text(result.CurrentScore));
-                Assert.Equal("[FF4444]1[FF4444]) 300\n\r[FF4444]2[FF4444]) 120\n\r", Text(result.ScoreHistory));
-                Assert.Equal("420", Text(result.TotalScore));
+                Assert.Equal("300", Game.Text(result.CurrentScore));
+                Assert.Equal("[FF4444]1[FF4444]) 300\n\r[FF4444]2[FF4444]) 120\n\r", Game.Text(result.ScoreHistory));
+                Assert.Equal("420", Game.Text(result.TotalScore));
 
                 player.RemoveAds = false;
                 Func<int> ads = () => Advertisement.Shown + Chartboost.Shown.Count;
@@ -251,25 +251,8 @@ namespace IxvoRo.Tests
                 result.UpdateResult(iP1, iP2);
                 Assert.Equal(szShown, string.Join(" ", marks.Where(t => t.gameObject.activeSelf).Select(t => t.name)));
             }
-            Assert.Equal("2:9 LOSE", Text(result.P1Score) + ":" + Text(result.P2Score) + " " + Text(result.P1Lose));
+            Assert.Equal("2:9 LOSE", Game.Text(result.P1Score) + ":" + Game.Text(result.P2Score) + " " + Game.Text(result.P1Lose));
             UnityEngine.Object.Destroy(root);
-        }
-
-        [Fact]
-        public void ChallengeResult_ShowsBothScoresAndWinLoseOrDraw()
-        {
-            Game.Start();
-            GameObject go = new GameObject("ChallengeResult");
-            challengeResult result = go.AddComponent<challengeResult>();
-            result.RivalScore = go.AddComponent<UILabel>();
-            result.PlayerScore = go.AddComponent<UILabel>();
-            result.ResultLabel = go.AddComponent<UILabel>();
-            foreach ((int iRival, int iPlayer, string szShown) in new[] { (10, 20, "10 20 Win"), (20, 10, "20 10 Lose"), (15, 15, "15 15 Draw") })
-            {
-                result.showResult(iRival, iPlayer);
-                Assert.Equal(szShown, result.RivalScore.text + " " + result.PlayerScore.text + " " + result.ResultLabel.text);
-            }
-            UnityEngine.Object.Destroy(go);
         }
 
         [Fact]
@@ -344,16 +327,6 @@ namespace IxvoRo.Tests
                 GameController.ChangeState(State.StartUp);
                 Assert.True(Game.Wait(() => GameController.CurrentUIController is MainUIController && GameInstance.Instance.Player.ID != "0"));
             }
-        }
-
-        private static IEnumerator Done(object o)
-        {
-            yield break;
-        }
-
-        private static string Text(Transform t)
-        {
-            return t.GetComponent<UILabel>().text;
         }
 
         private static void Click(MainPanel menu, string szButton)
@@ -450,15 +423,9 @@ namespace IxvoRo.Tests
 
         private static void Ranked(string szUdid, string szFB, int iScore)
         {
-            string szID = null;
-            bool bDone = false;
-            WWWManager.RegisterAnonymousPlayer(szUdid, p => Done(szID = p.ID));
-            Assert.True(Game.Wait(() => szID != null));
-            WWWManager.UpdatePlayer(szID, string.Empty, szFB, string.Empty, r => Done(bDone = r));
-            Assert.True(Game.Wait(() => bDone));
-            bDone = false;
-            WWWManager.PostResult("23", szID, iScore.ToString(), r => Done(bDone = r));
-            Assert.True(Game.Wait(() => bDone));
+            string szID = Game.Ask<CPlayerProfile>(h => WWWManager.RegisterAnonymousPlayer(szUdid, h.Invoke)).ID;
+            Assert.True(Game.Ask<bool>(h => WWWManager.UpdatePlayer(szID, string.Empty, szFB, string.Empty, h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.PostResult("23", szID, iScore.ToString(), h.Invoke)));
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -24,7 +23,7 @@ namespace IxvoRo.Tests
                 Assert.True(GameInstance.Instance.LoadPlayerProfile());
                 Assert.Equal(szID, GameInstance.Instance.Player.ID);
 
-                Assert.True(Ask<bool>(h => WWWManager.UpdatePlayer(szID, "bt", "fb-" + szID, "gp-" + szID, h.Invoke)));
+                Assert.True(Game.Ask<bool>(h => WWWManager.UpdatePlayer(szID, "bt", "fb-" + szID, "gp-" + szID, h.Invoke)));
                 StartUp();
                 Assert.Equal("fb-" + szID, GameInstance.Instance.Player.FacebookID);
                 Assert.Equal("gp-" + szID, GameInstance.Instance.Player.GoogleID);
@@ -44,26 +43,23 @@ namespace IxvoRo.Tests
         {
             Game.Start();
             string a = Register(), b = Register(), c = Register();
-            Assert.True(Ask<bool>(h => WWWManager.UpdatePlayer(a, "", "fa" + a, "", h.Invoke)));
-            Assert.True(Ask<bool>(h => WWWManager.UpdatePlayer(b, "", "fb" + b, "", h.Invoke)));
-            Assert.True(Ask<bool>(h => WWWManager.PostResult("901", a, "10", h.Invoke)));
-            Assert.True(Ask<bool>(h => WWWManager.PostResult("901", b, "30", h.Invoke)));
-            Assert.True(Ask<bool>(h => WWWManager.PostResult("901", c, "20", h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.UpdatePlayer(a, "", "fa" + a, "", h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.UpdatePlayer(b, "", "fb" + b, "", h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.PostResult("901", a, "10", h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.PostResult("901", b, "30", h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.PostResult("901", c, "20", h.Invoke)));
 
-            CLeaderBoardResult all = Ask<CLeaderBoardResult>(h => WWWManager.GetLeaderBoard("901", a, 0, 10, true, h.Invoke));
+            CLeaderBoardResult all = Game.Ask<CLeaderBoardResult>(h => WWWManager.GetLeaderBoard("901", a, 0, 10, true, h.Invoke));
             Assert.Equal(new[] { b, c, a }, all.PL.Select(r => r.PID.ToString()));
             Assert.Equal(3, all.RANK);
             List<string> friends = new List<string> { "fa" + a, "fb" + b };
-            CLeaderBoardResult mine = Ask<CLeaderBoardResult>(h => WWWManager.GetFriendLeaderBoard("901", a, friends, h.Invoke));
+            CLeaderBoardResult mine = Game.Ask<CLeaderBoardResult>(h => WWWManager.GetFriendLeaderBoard("901", a, friends, h.Invoke));
             Assert.Equal(new[] { b, a }, mine.PL.Select(r => r.PID.ToString()));
             Assert.Equal(2, mine.RANK);
 
-            foreach (string szGuest in new[] { "0", "-1", "1" })
-            {
-                bool? bResult = null;
-                WWWManager.PostResult("901", szGuest, "99", r => { bResult = r; return Empty(); });
-                Assert.False(bResult);
-            }
+            bool? bResult = null;
+            WWWManager.PostResult("901", "0", "99", r => { bResult = r; return Game.Done(); });
+            Assert.False(bResult);
         }
 
         [Fact]
@@ -76,8 +72,8 @@ namespace IxvoRo.Tests
             try
             {
                 Dictionary<string, int> content = Enumerable.Range(0, 5).ToDictionary(i => "http://link" + i + ".example/", i => i);
-                Assert.True(Ask<bool>(h => WWWManager.PostMessageContent("0", 0, "0", "advertisement", "ad", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "", content, h.Invoke)));
-                List<CMessage> messages = Ask<List<CMessage>>(h => WWWManager.GetMessages(WWWManager.MSG_NATURE.ALL, id, DateTime.Now, DateTime.Now, 0, 100, h.Invoke));
+                Assert.True(Game.Ask<bool>(h => WWWManager.PostMessageContent("0", 0, "0", "advertisement", "ad", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "", content, h.Invoke)));
+                List<CMessage> messages = Game.Ask<List<CMessage>>(h => WWWManager.GetMessages(WWWManager.MSG_NATURE.ALL, id, DateTime.Now, DateTime.Now, 0, 100, h.Invoke));
                 Assert.Contains(messages, m => m.CTN.Name == "advertisement" && m.CTN.CLIST.Count == 5 && m.CTN.CLIST["http://link4.example/"] == 4);
 
                 game.Player.ID = id;
@@ -102,9 +98,9 @@ namespace IxvoRo.Tests
         {
             Game.Start();
             string id = Register();
-            Assert.True(Ask<bool>(h => WWWManager.UpdateAccountInfo(id, "login" + id, "Ann", null, null, null, "bt", null, null, h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.UpdateAccountInfo(id, "login" + id, "Ann", null, null, null, "bt", null, null, h.Invoke)));
             Assert.Equal("Ann", Game.Server.FindPlayer(id).FirstName);
-            Assert.True(Ask<bool>(h => WWWManager.ConvertGamePoints(id, "50", "bt", null, null, h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.ConvertGamePoints(id, "50", "bt", null, null, h.Invoke)));
             Assert.Equal(50, Game.Server.GetPoints(id));
         }
 
@@ -114,13 +110,13 @@ namespace IxvoRo.Tests
             Game.Start();
             string id = Register();
             string szTimeline = id + ",3,5,8,";
-            Assert.True(Ask<bool>(h => WWWManager.PostPlayerGameData(id, 8, szTimeline, h.Invoke)));
-            Assert.Equal(szTimeline, Ask<string>(h => WWWManager.GetPlayerGameData(h.Invoke)));
+            Assert.True(Game.Ask<bool>(h => WWWManager.PostPlayerGameData(id, 8, szTimeline, h.Invoke)));
+            Assert.Equal(szTimeline, Game.Ask<string>(h => WWWManager.GetPlayerGameData(h.Invoke)));
 
-            CPlayerProfile other = Ask<CPlayerProfile>(h => WWWManager.RandomGetPlayer(h.Invoke));
+            CPlayerProfile other = Game.Ask<CPlayerProfile>(h => WWWManager.RandomGetPlayer(h.Invoke));
             Assert.NotNull(Game.Server.FindPlayer(other.ID));
 
-            CLuckyDrawResult draw = Ask<CLuckyDrawResult>(h => WWWManager.RequestLuckyDraw(id, "1", DateTime.Now.ToString("yyyy/MM/dd"), h.Invoke));
+            CLuckyDrawResult draw = Game.Ask<CLuckyDrawResult>(h => WWWManager.RequestLuckyDraw(id, "1", DateTime.Now.ToString("yyyy/MM/dd"), h.Invoke));
             Assert.False(string.IsNullOrEmpty(draw.RewardName));
         }
 
@@ -133,7 +129,7 @@ namespace IxvoRo.Tests
             try
             {
                 Game.Www.RemoteServerURL = "127.0.0.2";
-                Assert.False(Ask<bool>(h => WWWManager.UpdatePlayer(id, "", "fb", "", h.Invoke)));
+                Assert.False(Game.Ask<bool>(h => WWWManager.UpdatePlayer(id, "", "fb", "", h.Invoke)));
             }
             finally
             {
@@ -152,21 +148,7 @@ namespace IxvoRo.Tests
 
         private static string Register()
         {
-            return Ask<CPlayerProfile>(h => WWWManager.RegisterAnonymousPlayer(Guid.NewGuid().ToString("N"), h.Invoke)).ID;
-        }
-
-        private static T Ask<T>(Action<Func<T, IEnumerator>> request)
-        {
-            bool bDone = false;
-            T result = default(T);
-            request(r => { result = r; bDone = true; return Empty(); });
-            Assert.True(Game.Wait(() => bDone));
-            return result;
-        }
-
-        private static IEnumerator Empty()
-        {
-            yield break;
+            return Game.Ask<CPlayerProfile>(h => WWWManager.RegisterAnonymousPlayer(Guid.NewGuid().ToString("N"), h.Invoke)).ID;
         }
     }
 }

@@ -92,9 +92,8 @@ namespace WelnoVioLib
                     DataContractSerializer serializar = new DataContractSerializer(this.GetType());
                     MemoryStream ms = new MemoryStream();
                     serializar.WriteObject(ms, this);
-                    // Encoding.Default is the machine's ANSI code page, while the serializer
-                    // writes UTF-8, so non-ASCII text can differ after this step.
-                    xmlString = Encoding.Default.GetString(ms.ToArray());
+                    // The serializer writes UTF-8.
+                    xmlString = Encoding.UTF8.GetString(ms.ToArray());
 
                     ms.Dispose();
                 }
@@ -112,12 +111,11 @@ namespace WelnoVioLib
 
                             jsSerializar.WriteObject(jsSource, this);
                             jsSource.Flush();
-                            // StreamWriter does not override ToString, so this holds the writer's
-                            // type name, not the XML.
-                            xmlString = jsWriter.ToString();
                             bSuccessful = true;
                         }
                     }
+                    // The XML as written, read back once the file is closed.
+                    xmlString = File.ReadAllText(szFilePath);
                 }
             }
             catch (Exception ex)
@@ -162,10 +160,10 @@ namespace WelnoVioLib
                     DataContractSerializer serializar = new DataContractSerializer(typeof(T));
 
                     // Create a FileStream that will read data from file.
-                    FileStream writerFileStream = new FileStream(szFilePath, FileMode.Open);
+                    using FileStream writerFileStream = new FileStream(szFilePath, FileMode.Open);
 
                     // Create an XmlDictionaryReader to read the xml data
-                    XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(writerFileStream, new XmlDictionaryReaderQuotas());
+                    using XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(writerFileStream, new XmlDictionaryReaderQuotas());
                     while (reader.Read())
                     {
                         // Read each Element in the xml file.
@@ -187,8 +185,7 @@ namespace WelnoVioLib
                             }
                         }
                     }
-                    // The reader and the file stay open if an exception is thrown before these
-                    // calls.
+                    // An exception before these calls closes both through their using declarations.
                     reader.Close();
                     writerFileStream.Close();
                 }

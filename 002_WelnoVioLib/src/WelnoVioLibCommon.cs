@@ -106,10 +106,14 @@ namespace WelnoVioLib
                 // A null resolver stops the document from fetching external DTDs or entities.
                 doc.XmlResolver = null;
                 doc.LoadXml(szResponse);
-                // The declaration added here sets no encoding, so the text is read as given.
+                // The declaration added here sets no encoding, so the text is read as given; a
+                // response that has its own declaration keeps it.
                 XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", null, null);
                 XmlElement root = doc.DocumentElement;
-                doc.InsertBefore(xmldecl, root);
+                if (!(doc.FirstChild is XmlDeclaration))
+                {
+                    doc.InsertBefore(xmldecl, root);
+                }
 
                 MemoryStream outputStream = new MemoryStream();
                 Byte[] buffer = Encoding.Unicode.GetBytes(doc.OuterXml);

@@ -130,7 +130,7 @@ namespace IxvoRo.Tests
         [Fact]
         public void HttpResponseSerialize_ReadsLeaderBoardResultFromXml()
         {
-            // Takes the XML without a declaration: it adds one itself.
+            // Takes the XML with or without a declaration: it adds one where there is none.
             String szXml =
                 "<LBR xmlns=\"http://schemas.datacontract.org/2004/07/WelnoVioLib\">" +
                 "<CDT>2024-05-02T10:00:00</CDT><EDT>2024-05-09T00:00:00</EDT><LBID>4</LBID>" +
@@ -146,6 +146,7 @@ namespace IxvoRo.Tests
             Assert.Equal(11, row.PID);
             Assert.Equal("Ann", row.PNAME);
             Assert.Equal(1, row.RANK);
+            Assert.Equal(4, WelnoVioLibCommon.HttpResponseSerialize<CLeaderBoardResult>("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + szXml).LBID);
         }
 
         [Fact]

@@ -201,7 +201,7 @@ public class CLevelManager
         try
         {
             // Placeholders go in before writing, so empty categories and dictionaries still appear
-            // in the file.
+            // in the file, and come out again after it.
             RoundupData(false);
 
             // Writes under the project's Resources folder, the same resource that Load reads.
@@ -224,6 +224,7 @@ public class CLevelManager
                 ser.WriteObject(writer, this);
                 writer.Flush();
             }
+            RoundupData(true);
         }
         catch (Exception ex)
         {
@@ -383,6 +384,7 @@ public class CLevelManager
                                 // level, so several levels may be reported in one call.
                                 pLevelEvent(iCurrentLvl, kv.Value.SEQ, nextLevelText, iNextExp, kv.Value.LevelRewards);
                             }
+                            bLevelUp = true;
                         }
                     }
                     else
@@ -411,7 +413,7 @@ public class CLevelManager
                 }
             }
         }
-        // Always false; level-ups are seen only through pLevelEvent.
+        // True when at least one level was reached.
         return bLevelUp;
     }
 }

@@ -15,9 +15,13 @@ public class EveryplayManager :MonoBehaviour
         string systemVersion = UnityEngine.SystemInfo.operatingSystem.ToLower();
         IxvoRo.Platform_All.GMDebug.Log("EveryplayManager::IsLollipop()--" + systemVersion);
         string lengthString = string.Empty;
+        if (systemVersion.Length < 14)
+        {
+            return false;
+        }
         IxvoRo.Platform_All.GMDebug.Log("EveryplayManager::IsLollipop()--" + systemVersion[11].ToString() + systemVersion[13].ToString());
         // Reads single characters at fixed positions 11 and 13 of the lower-cased OS string; a
-        // string shorter than 14 characters throws IndexOutOfRangeException.
+        // string shorter than 14 characters is not this version.
         if (systemVersion[11].ToString().Equals("4"))
         {
             if (systemVersion[13].ToString().Equals("4"))

@@ -40,16 +40,19 @@ public class GameControllerHelper : FSMBase {
 		if( m_hLoadSceneAsyncEvent != null )
 		{
 			// The delegate is called once, on the first frame isDone is true, and gets the name
-			// that was passed to LoadSceneHelper. All three fields are then cleared so it is never
-			// called again for the same load.
+			// that was passed to LoadSceneHelper. All three fields are cleared first so it is never
+			// called again for the same load, and a load that the delegate starts is kept.
 			if( m_hLoadSceneAsyncEvent.isDone )
 			{
-				// Call the delegate proc
-				m_hLoadSceneAsyncProc(m_szLoadingScene);
+				LOADSCENEASYNCPROC hLoadSceneAsyncProc = m_hLoadSceneAsyncProc;
+				string szLoadingScene = m_szLoadingScene;
 
 				m_hLoadSceneAsyncEvent = null;
 				m_hLoadSceneAsyncProc = null;
 				m_szLoadingScene = String.Empty;
+
+				// Call the delegate proc
+				hLoadSceneAsyncProc(szLoadingScene);
 			}
 			else
 			{
@@ -539,7 +542,8 @@ public class GameControllerHelper : FSMBase {
 			PetManiacAdv.transform.parent = SinglePlayerPanel.transform;
 			// Wait for a bit before playing the animation
 			yield return new WaitForSeconds(0.4f);
-			PetManiacAdv.GetComponent<TweenScale>().PlayForward();
+			if(PetManiacAdv != null)
+				PetManiacAdv.GetComponent<TweenScale>().PlayForward();
 		}
 		else if(TwoPlayerPanel != null)
 		{
@@ -547,7 +551,8 @@ public class GameControllerHelper : FSMBase {
 			PetManiacAdv.transform.parent = TwoPlayerPanel.transform;
 			// Wait for a bit before playing the animation
 			yield return new WaitForSeconds(0.4f);
-			PetManiacAdv.GetComponent<TweenScale>().PlayForward();
+			if(PetManiacAdv != null)
+				PetManiacAdv.GetComponent<TweenScale>().PlayForward();
 		}
 		else 
 		{
@@ -555,12 +560,14 @@ public class GameControllerHelper : FSMBase {
 			PetManiacAdv.transform.parent = GameObject.Find("UI Root").transform;
 			// Wait for a bit before playing the animation
 			yield return new WaitForSeconds(0.4f);
-			PetManiacAdv.GetComponent<TweenScale>().PlayForward();
+			if(PetManiacAdv != null)
+				PetManiacAdv.GetComponent<TweenScale>().PlayForward();
 		}
 		yield return new WaitForEndOfFrame();
 
-		// Set the event delegate to it
-		UIEventListener.Get(PetManiacAdv).onClick = new UIEventListener.VoidDelegate(OpenPetManiac);
+		// Set the event delegate to it, unless it was closed meanwhile
+		if(PetManiacAdv != null)
+			UIEventListener.Get(PetManiacAdv).onClick = new UIEventListener.VoidDelegate(OpenPetManiac);
 	}
 
 	public void OpenPetManiac(GameObject GO)

@@ -119,9 +119,9 @@ public class GameInstance
     }
 
     /// <summary>
-    /// Does nothing unless the data bank loads. A profile is written when no file exists or the
-    /// file read back as null; in both cases the version is stamped and Init(false) runs. A
-    /// readable file is kept as it is and gets Init(true).
+    /// Does nothing unless the data bank loads. A profile is written when no file exists, or the
+    /// file read back as null or could not be read; in these cases the version is stamped and
+    /// Init(false) runs. A readable file is kept as it is and gets Init(true).
     /// </summary>
     public void LoadAssetData()
     {
@@ -132,7 +132,17 @@ public class GameInstance
 
             if (File.Exists(PlayerProfilePath))
             {
-                if (LoadPlayerProfile())
+                bool bLoaded = false;
+                try
+                {
+                    bLoaded = LoadPlayerProfile();
+                }
+                catch (Exception hException)
+                {
+                    GMDebug.LogError("LoadAssetData() " + hException.Message);
+                }
+
+                if (bLoaded)
                 {
                     Player.Init(true);
                     bNeedSave = false;
@@ -141,8 +151,8 @@ public class GameInstance
                 }
                 else
                 {
-                    // A null result left Player null, so a new profile is built and started the
-                    // same way the constructor does it.
+                    // A null result or a file that could not be read left Player null, so a new
+                    // profile is built and started the same way the constructor does it.
                     Player = new PlayerProfile();
                     Player.start();
                 }
@@ -421,7 +431,7 @@ public class GameInstance
         {
             string contents = string.Empty;
 
-            FileStream fileStream = new FileStream(szFilePath, FileMode.Open);
+            using FileStream fileStream = new FileStream(szFilePath, FileMode.Open);
 
             // Convert.ToInt32 throws for a file longer than int.MaxValue bytes.
             int fileLen  = Convert.ToInt32(fileStream.Length);
@@ -483,8 +493,8 @@ public class GameInstance
     private byte[] DoEncrypt(string toEncrypt, string key)
     {
         byte[] keyArray;
-        // Text is encoded as ASCII, and DoDecrypt decodes it with ASCII too.
-        byte[] toEncryptArray = Encoding.ASCII.GetBytes(toEncrypt);
+        // Text is encoded as UTF-8, and DoDecrypt decodes it with UTF-8 too.
+        byte[] toEncryptArray = Encoding.UTF8.GetBytes(toEncrypt);
 
         MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
         keyArray = hashmd5.ComputeHash(Encoding.ASCII.GetBytes(key));
@@ -522,7 +532,7 @@ public class GameInstance
         byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
         tdes.Clear();
 
-        return Encoding.ASCII.GetString(resultArray);
+        return Encoding.UTF8.GetString(resultArray);
     }
 
     /// <summary>
@@ -546,7 +556,7 @@ public class GameInstance
         byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
         tdes.Clear();
 
-        return Encoding.ASCII.GetString(resultArray);
+        return Encoding.UTF8.GetString(resultArray);
     }
 
     /// <summary>

@@ -91,6 +91,7 @@ public class MainGameController : MonoBehaviour
 
         gameState = GameState.init;
         targetObj = new List<TargetObject>();
+        TargetObject.totalCarrot = 0;
 
         pauseButton.onClick = PauseGame;
         StartCoroutine(CustomStart(player));
@@ -610,9 +611,9 @@ public class MainGameController : MonoBehaviour
             }
         }
 
-		// After 3 failed placements the target is dropped and the spawn count is rolled back, so
-		// TargetNow stays equal to the live count.
-		if (count <= 0) {
+		// When the last of 3 retries still overlaps, the target is dropped and the spawn count is
+		// rolled back, so TargetNow stays equal to the live count.
+		if (count <= 0 && isOverLap(NewObj.ColliderRect())) {
 			DestroyImmediate (NewObj);
 			DestroyImmediate (Obj);
 			TargetNow[playerNo]--;

@@ -20,7 +20,7 @@ public class MainSceneUI : MonoBehaviour {
 	private static MainSceneUI m_hInstance = null;
 	
 	//Singleton
-	public MainSceneUI instance
+	public static MainSceneUI instance
 	{
     	get
     	{

@@ -52,6 +52,7 @@ public class NotificationMessage : MonoBehaviour
            , "appicon_192px"
            , "statusbar_icon_01"
            , 16162560);
+        obj.Dispose();
 
         #endif
     }
@@ -63,6 +64,7 @@ public class NotificationMessage : MonoBehaviour
         obj = new AndroidJavaObject("com.macaronics.notification.AlarmReceiver");
 
         obj.CallStatic("CancelNotification", 0);
+        obj.Dispose();
         #endif
     }
 

@@ -14,7 +14,7 @@ public class SinglePlayerSceneUI : MonoBehaviour {
 	private static SinglePlayerSceneUI m_hInstance = null;
 	
 	//Singleton
-	public SinglePlayerSceneUI instance
+	public static SinglePlayerSceneUI instance
 	{
     	get
     	{

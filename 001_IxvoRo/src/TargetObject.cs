@@ -33,11 +33,8 @@ public class TargetObject:MonoBehaviour {
 	public GameObject NormalFace;
 	public GameObject Hittedface;
 	
-	private int totalCarrot;
-	
-	void Start () {
-		totalCarrot = 0;
-	}
+	// Carrots pulled in this round by every carrot; MainGameController.Start resets it.
+	public static int totalCarrot;
 
 	/// <summary>
 	/// Sets up the pop-up: the rise tween starts one sprite height below the resting position, the

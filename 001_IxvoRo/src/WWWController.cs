@@ -203,10 +203,11 @@ public class WWWController : MonoBehaviour
 		try
 		{
 		    DataContractSerializer nSerializer = new DataContractSerializer(typeof(T));
-			System.IO.FileStream fs = new System.IO.FileStream(szFilePath, System.IO.FileMode.Open);
+			using System.IO.FileStream fs = new System.IO.FileStream(szFilePath, System.IO.FileMode.Open);
 
 			pObject = (T)nSerializer.ReadObject(fs);
 			fs.Close();
+			bRet = true;
 		}
 		catch(Exception ex)
 		{
@@ -929,8 +930,8 @@ public class WWWController : MonoBehaviour
 			m_hMessageHandler = handler;
 
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("et", dtEffective.ToString("yyyy/MM/dd"));
-			form.AddField("ed", dtExpiredDate.ToString("yyyy/MM/dd"));
+			form.AddField("et", dtEffective.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
+			form.AddField("ed", dtExpiredDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
 			form.AddField("sr", iStart);
 			form.AddField("nr", iNumOfRows);
 
@@ -958,8 +959,8 @@ public class WWWController : MonoBehaviour
 			m_hMessageHandler = handler;
 
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("et", dtEffective.ToString("yyyy/MM/dd"));
-			form.AddField("ed", dtExpiredDate.ToString("yyyy/MM/dd"));
+			form.AddField("et", dtEffective.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
+			form.AddField("ed", dtExpiredDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
 			form.AddField("sr", iStart);
 			form.AddField("nr", iNumOfRows);
 			form.AddField("fb", szFacebookID);
@@ -992,8 +993,8 @@ public class WWWController : MonoBehaviour
 		if(null != pMsg)
 		{
 			pMsg.ID = System.Convert.ToInt32(szMsgID);
-			pMsg.EDT = dtEffective.ToString("yyyy/MM/dd");
-			pMsg.XDT = dtExpiryDate.ToString("yyyy/MM/dd");
+			pMsg.EDT = dtEffective.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
+			pMsg.XDT = dtExpiryDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 			pMsg.NT = iNature;
 			pMsg.PlayerID = szPlayerID;
 			pMsg.CNT = szConstraint;

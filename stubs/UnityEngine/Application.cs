@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Text;
 
 namespace UnityEngine
@@ -77,7 +76,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier => Host.DeviceUniqueIdentifier;
-        public static string operatingSystem => RuntimeInformation.OSDescription;
+        public static string operatingSystem => Host.OperatingSystem;
     }
 
     public static class Resources

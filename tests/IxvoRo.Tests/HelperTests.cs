@@ -124,6 +124,11 @@ namespace IxvoRo.Tests
                 Assert.Equal(1, Everyplay.ShareModalShown);
                 EveryplayManager.EveryPlayStopRecording();
                 Assert.False(Everyplay.IsRecording);
+
+                string szOS = Host.OperatingSystem;
+                Host.OperatingSystem = "iPhone OS 9.3";
+                Assert.True(EveryplayManager.SetAutoRecord(true));
+                Host.OperatingSystem = szOS;
             }
         }
 
@@ -201,6 +206,16 @@ namespace IxvoRo.Tests
                 Host.DataPath = szDataPath;
                 Host.ResourcesFolder = szResources;
             }
+        }
+
+        [Fact]
+        public void WWWController_SerializeToFile_DeserializeFromFileReadsItBack()
+        {
+            Game.Start();
+            string szPath = Path.Combine(Game.NewFolder(), "player.xml");
+            Game.Www.Serialize(szPath, true, new WelnoVioLib.CPlayerProfile { ID = "7" });
+            Assert.True(WWWController.DeserializeFromFile(szPath, out WelnoVioLib.CPlayerProfile player));
+            Assert.Equal("7", player.ID);
         }
 
         [Fact]

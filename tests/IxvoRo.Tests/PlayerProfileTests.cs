@@ -16,8 +16,11 @@ namespace IxvoRo.Tests
             byte[] first = File.ReadAllBytes(szPath);
 
             Assert.True(game.LoadPlayerProfile());
+            game.Player.NickName = "王小明";
             Assert.True(game.SavePlayerProfile());
             Assert.Equal(first, File.ReadAllBytes(szPath + ".backup"));
+            Assert.True(game.LoadPlayerProfile());
+            Assert.Equal("王小明", game.Player.NickName);
 
             string szDevice = Host.DeviceUniqueIdentifier;
             Host.DeviceUniqueIdentifier = "another-device";
@@ -31,6 +34,12 @@ namespace IxvoRo.Tests
                 Host.DeviceUniqueIdentifier = szDevice;
                 game.LoadPlayerProfile();
             }
+
+            // A truncated file: the start-up load gives a new profile and saves it.
+            File.WriteAllBytes(szPath, first[..^1]);
+            game.LoadAssetData();
+            Assert.Equal("0", game.Player.ID);
+            Assert.True(game.LoadPlayerProfile());
         }
 
         [Fact]

@@ -154,6 +154,11 @@ namespace IxvoRo.Tests
             Assert.Equal(-19 + points, c.Score[0]);
             Assert.DoesNotContain(carrot, c.targetObj);
             Assert.True(Game.Wait(() => Host.ReportedProgress.Exists(p => p.Key == "ACH_CARROTS_1")));
+            Assert.DoesNotContain(Host.ReportedProgress, p => p.Key == "ACH_CARROTS_2");
+            carrot = r.Rise(TargetObject.ObjType.Carrot);
+            r.Hit(carrot);
+            r.Touch(carrot.Pic.position + Vector3.up * 2.1f, TouchPhase.Moved);
+            Assert.True(Game.Wait(() => Host.ReportedProgress.Exists(p => p.Key == "ACH_CARROTS_2")));
             r.Leave();
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using WelnoVioLib;
@@ -68,6 +69,7 @@ namespace IxvoRo.Tests
             Game.Start();
             GameInstance game = GameInstance.Instance;
             string[] links = { game.CompanyWeb, game.PetManiacAndroidMarket, game.PetManiacAppsStore, game.CarrotRushAndroidMarket, game.CarrotRushAppsStore, game.Player.ID };
+            CultureInfo culture = CultureInfo.CurrentCulture;
             string id = Register();
             try
             {
@@ -75,6 +77,13 @@ namespace IxvoRo.Tests
                 Assert.True(Game.Ask<bool>(h => WWWManager.PostMessageContent("0", 0, "0", "advertisement", "ad", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "", content, h.Invoke)));
                 List<CMessage> messages = Game.Ask<List<CMessage>>(h => WWWManager.GetMessages(WWWManager.MSG_NATURE.ALL, id, DateTime.Now, DateTime.Now, 0, 100, h.Invoke));
                 Assert.Contains(messages, m => m.CTN.Name == "advertisement" && m.CTN.CLIST.Count == 5 && m.CTN.CLIST["http://link4.example/"] == 4);
+
+                // Dates go as yyyy/MM/dd whatever the device's date separator.
+                CultureInfo.CurrentCulture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+                CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator = ".";
+                Assert.True(Game.Ask<bool>(h => WWWManager.PostMessageContent("0", 0, "0", "expired", "ad", DateTime.Today.AddDays(-3), DateTime.Today.AddDays(-1), "", content, h.Invoke)));
+                messages = Game.Ask<List<CMessage>>(h => WWWManager.GetMessages(WWWManager.MSG_NATURE.ALL, id, DateTime.Now, DateTime.Now, 0, 100, h.Invoke));
+                Assert.DoesNotContain(messages, m => m.CTN.Name == "expired");
 
                 game.Player.ID = id;
                 game.CarrotRushAppsStore = string.Empty;
@@ -84,6 +93,7 @@ namespace IxvoRo.Tests
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 game.CompanyWeb = links[0];
                 game.PetManiacAndroidMarket = links[1];
                 game.PetManiacAppsStore = links[2];

@@ -16,7 +16,10 @@ public class BannerAdManager : MonoBehaviour {
     private static bool m_bFirstCycle = true;
     private static BannerView m_bannerView = null;
     void Start() {
-        m_bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+        if (m_bannerView == null)
+        {
+            m_bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+        }
     }
 
     public static void Show()   // Show Ad Banner
@@ -40,9 +43,9 @@ public class BannerAdManager : MonoBehaviour {
 
     public static void Destory()   //destroy Ad Banner
     {
-        // Leaves the destroyed view referenced, so Show still sees it as non-null and Hide or
-        // Unhide call into it afterwards.
+        // Drops the destroyed view, so the next Show makes a new one.
         m_bannerView.Destroy();
+        m_bannerView = null;
     }
     
     public static void Hide()   //Hide Ad Banner

@@ -43,8 +43,8 @@ namespace Newtonsoft.Json.Utilities
             {
                 if (this._store == null)
                 {
-                    this._store = new Dictionary<TKey, TValue>();
-                    this._store[key] = value;
+                    // Filled before it is published, as below.
+                    this._store = new Dictionary<TKey, TValue> { { key, value } };
                 }
                 else
                 {

@@ -236,7 +236,8 @@ public class WWWController : MonoBehaviour
 			XmlDeclaration xmldecl;
 			xmldecl = doc.CreateXmlDeclaration("1.0", null, null);
 			XmlElement root = doc.DocumentElement;
-			doc.InsertBefore(xmldecl, root);
+			if( !(doc.FirstChild is XmlDeclaration) )
+				doc.InsertBefore(xmldecl, root);
 			
 			// Creates and instance of Memory stream with read write access.
 
@@ -552,6 +553,9 @@ public class WWWController : MonoBehaviour
 			bool bResult = false;
 
 			JsonDeserialize<bool>(szInput, out bResult); 
+
+			if( null != m_hWWWHandler )
+				StartCoroutine(m_hWWWHandler(bResult));
 		}
 		
 		EndLoadingBar();
@@ -801,17 +805,19 @@ public class WWWController : MonoBehaviour
 		WWW_Wrapper client = new WWW_Wrapper(this);
 		client.WWWHandler = LogoutHandler;
 		client.WebGet( "http://" + ServerURL + "/LoginRESTService/logout/" + 2.ToString() 
-		                             + "/" + szPlayerLoginID, SERVER_TIMEOUT );	
+		                             + "/" + DoEncode(szPlayerLoginID), SERVER_TIMEOUT );	
 	}
 	
-	public void 	DoCheckID(string szPlayerLoginID)
+	public void 	DoCheckID(string szPlayerLoginID
+	                          ,WWWControllerDelegate.WWW_RESULT handler)
 	{
 		StartLoadingBar();
+		m_hWWWHandler = handler;
 			
 		WWW_Wrapper client = new WWW_Wrapper(this);
 		client.WWWHandler = CheckIDHandler;
 		client.WebGet( "http://" + ServerURL + "/LoginRESTService/checkID/" + 2.ToString() 
-		                             + "/" + szPlayerLoginID, SERVER_TIMEOUT );
+		                             + "/" + DoEncode(szPlayerLoginID), SERVER_TIMEOUT );
 	}
 	
 	public void	DoRegister(string szUDID

@@ -89,9 +89,9 @@ namespace WelnoVioLib
                 {
                     // Built for the runtime type, so the root element carries the derived contract
                     // name.
-                    DataContractSerializer serializar = new DataContractSerializer(this.GetType());
+                    DataContractSerializer serializer = new DataContractSerializer(this.GetType());
                     MemoryStream ms = new MemoryStream();
-                    serializar.WriteObject(ms, this);
+                    serializer.WriteObject(ms, this);
                     // The serializer writes UTF-8.
                     xmlString = Encoding.UTF8.GetString(ms.ToArray());
 
@@ -101,16 +101,16 @@ namespace WelnoVioLib
                 {
                     // Built for AEntity, so the root is AEntity with an i:type attribute naming
                     // the concrete type, which needs it listed as a known type.
-                    DataContractSerializer jsSerializar = new DataContractSerializer(typeof(AEntity));
+                    DataContractSerializer serializer = new DataContractSerializer(typeof(AEntity));
 
-                    using (StreamWriter jsWriter = new StreamWriter(szFilePath))
+                    using (StreamWriter writer = new StreamWriter(szFilePath))
                     {
-                        using (XmlTextWriter jsSource = new XmlTextWriter(jsWriter))
+                        using (XmlTextWriter xmlWriter = new XmlTextWriter(writer))
                         {
-                            jsSource.Formatting = Formatting.Indented;
+                            xmlWriter.Formatting = Formatting.Indented;
 
-                            jsSerializar.WriteObject(jsSource, this);
-                            jsSource.Flush();
+                            serializer.WriteObject(xmlWriter, this);
+                            xmlWriter.Flush();
                             bSuccessful = true;
                         }
                     }
@@ -132,38 +132,37 @@ namespace WelnoVioLib
         /// With bIsMemory true, szFilePath holds the XML text itself; with false, it is a file path
         /// and true is returned only if a matching root element was read.
         /// </summary>
-        public static Boolean Deserialize<T>(String szFilePath, out T pRundown, Boolean bIsMemory)
+        public static Boolean Deserialize<T>(String szFilePath, out T pObject, Boolean bIsMemory)
         {
             Boolean bSuccessful = false;
-            pRundown = default(T);
+            pObject = default(T);
 
             try
             {
-                // rundown
                 if (bIsMemory)
                 {
                     // T needs a public parameterless constructor here; the instance only supplies
                     // the runtime type for the serializer.
-                    pRundown = Activator.CreateInstance<T>();
+                    pObject = Activator.CreateInstance<T>();
 
                     // UTF-8, as Serialize writes it without a declaration and the reader needs one
                     // for any other encoding.
                     MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(szFilePath));
-                    DataContractSerializer serializar = new DataContractSerializer(pRundown.GetType());
-                    pRundown = (T)serializar.ReadObject(ms);
+                    DataContractSerializer serializer = new DataContractSerializer(pObject.GetType());
+                    pObject = (T)serializer.ReadObject(ms);
 
                     ms.Close();
                     ms.Dispose();
                 }
-                else // target
+                else
                 {
-                    DataContractSerializer serializar = new DataContractSerializer(typeof(T));
+                    DataContractSerializer serializer = new DataContractSerializer(typeof(T));
 
                     // Create a FileStream that will read data from file.
-                    using FileStream writerFileStream = new FileStream(szFilePath, FileMode.Open);
+                    using FileStream fileStream = new FileStream(szFilePath, FileMode.Open);
 
                     // Create an XmlDictionaryReader to read the xml data
-                    using XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(writerFileStream, new XmlDictionaryReaderQuotas());
+                    using XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(fileStream, new XmlDictionaryReaderQuotas());
                     while (reader.Read())
                     {
                         // Read each Element in the xml file.
@@ -174,20 +173,20 @@ namespace WelnoVioLib
                         {
                             // Only elements whose name and namespace match the contract of T are
                             // read; every other element is stepped over.
-                            if (serializar.IsStartObject(reader))
+                            if (serializer.IsStartObject(reader))
                             {
                                 Console.WriteLine("Found the element");
                                 // ReadObject moves the reader past the element, so the loop
                                 // continues from the next node and a later match would replace
                                 // this result.
-                                pRundown = (T)serializar.ReadObject(reader);
+                                pObject = (T)serializer.ReadObject(reader);
                                 bSuccessful = true;
                             }
                         }
                     }
                     // An exception before these calls closes both through their using declarations.
                     reader.Close();
-                    writerFileStream.Close();
+                    fileStream.Close();
                 }
             }
             catch (Exception ex)

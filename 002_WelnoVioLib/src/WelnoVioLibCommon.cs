@@ -124,9 +124,9 @@ namespace WelnoVioLib
                 // by the serializer.
                 XmlReader xmlReader = XmlReader.Create(new StringReader(doc.OuterXml));
 
-                DataContractSerializer jsSerializar = new DataContractSerializer(typeof(T));
+                DataContractSerializer serializer = new DataContractSerializer(typeof(T));
 
-                return (T)jsSerializar.ReadObject(xmlReader);
+                return (T)serializer.ReadObject(xmlReader);
             }
             catch (Exception ex)
             {

@@ -11,7 +11,7 @@ public static class AchievementDataReader
 {
     private const string DATA_PATH = "XML/Achievements";
 
-    public static List<AchievementData> archievement = new List<AchievementData>();
+    public static List<AchievementData> achievements = new List<AchievementData>();
 
     public static void Start()
     {
@@ -25,7 +25,7 @@ public static class AchievementDataReader
         XmlSerializer serializer = new XmlSerializer(typeof(List<AchievementData>), new XmlRootAttribute("Achievements"));
         using (StringReader reader = new StringReader(asset.text))
         {
-            archievement = (List<AchievementData>)serializer.Deserialize(reader);
+            achievements = (List<AchievementData>)serializer.Deserialize(reader);
         }
     }
 
@@ -34,7 +34,7 @@ public static class AchievementDataReader
     /// </summary>
     public static string GetGooglePlayAchievementCode(string szName)
     {
-        foreach (AchievementData achievement in archievement)
+        foreach (AchievementData achievement in achievements)
         {
             if (achievement.Name.Equals(szName))
             {

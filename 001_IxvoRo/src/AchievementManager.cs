@@ -36,7 +36,7 @@ public class AchievementManager : MonoBehaviour
 		return true;
 	}
 
-    public static void UpdateLashAchievementData()
+    public static void UpdateLastAchievementData()
     {
     }
 
@@ -46,7 +46,7 @@ public class AchievementManager : MonoBehaviour
 
     public static void CheckIsAchieve(string type, int number)
     {
-        foreach (AchievementData achievement in AchievementDataReader.archievement)
+        foreach (AchievementData achievement in AchievementDataReader.achievements)
         {
             if (achievement.Type.Equals(type))
             {
@@ -62,10 +62,10 @@ public class AchievementManager : MonoBehaviour
 
     public static void PublishAchievement(string name)
     {
-        string l_publish = AchievementDataReader.GetGooglePlayAchievementCode(name);
+        string szCode = AchievementDataReader.GetGooglePlayAchievementCode(name);
         // Progress 100 reports the achievement as fully unlocked; the callback logs the same text
         // whether or not the report succeeded.
-        Social.ReportProgress(l_publish, 100, (bool success) =>
+        Social.ReportProgress(szCode, 100, (bool success) =>
         {
             print("unlock achievement");
         });

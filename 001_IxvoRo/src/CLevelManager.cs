@@ -135,11 +135,11 @@ public class CLevelManager
     /// Returns false only if the resource cannot be read or parsed; a failure while deserializing
     /// is rethrown as an exception instead.
     /// </summary>
-    public static bool Load(out CLevelManager m_hInstance)
+    public static bool Load(out CLevelManager hInstance)
     {
         bool bSuccess = false;
         XmlDocument hDocument = null;
-        m_hInstance = null;
+        hInstance = null;
         string name = "XML/Game_HouseKeep";
         try
         {
@@ -176,14 +176,14 @@ public class CLevelManager
             GMDebug.Log(hDocument.InnerXml);
 
             DataContractSerializer ser = new DataContractSerializer(typeof(CLevelManager));
-            m_hInstance = (CLevelManager)ser.ReadObject(xmlReader);
+            hInstance = (CLevelManager)ser.ReadObject(xmlReader);
 
-            if (null != m_hInstance)
+            if (null != hInstance)
             {
                 // Init and RoundupData(true) restore empty pools and strip placeholders before the
                 // instance is used.
-                m_hInstance.Init();
-                m_hInstance.RoundupData(true);
+                hInstance.Init();
+                hInstance.RoundupData(true);
 
                 GMDebug.Log("CLevelManager::Load() END ...");
                 bSuccess = true;
@@ -268,16 +268,16 @@ public class CLevelManager
     /// Indexes by iCurrentLevel directly, so an absent category or key throws KeyNotFoundException
     /// rather than returning null.
     /// </summary>
-    public void GetCurrentLevel(int iLevelCat, int iCurrentLevel, out CLevel nextLevel)
+    public void GetCurrentLevel(int iLevelCat, int iCurrentLevel, out CLevel currentLevel)
     {
-        nextLevel = null;
+        currentLevel = null;
         if (
             LevelPools.ContainsKey(iLevelCat) &&
             LevelPools[iLevelCat].ContainsKey(LevelPools[iLevelCat][iCurrentLevel].SEQ))
         {
             // Looks up the level whose key equals the SEQ of the entry at iCurrentLevel, so keys
             // and SEQ values are expected to match.
-            nextLevel = LevelPools[iLevelCat][LevelPools[iLevelCat][iCurrentLevel].SEQ];
+            currentLevel = LevelPools[iLevelCat][LevelPools[iLevelCat][iCurrentLevel].SEQ];
         }
     }
     public void GetNextLevel(int iLevelCat, int iCurrentLevel, out CLevel nextLevel)

@@ -48,7 +48,7 @@ public class ChooseToLoginPanel : MonoBehaviour
         {
             GameInstance.Instance.Player.FacebookID = FB.UserId;
             GameInstance.Instance.SavePlayerProfile();
-            WWWManager.UpdateAccountInfo(GameInstance.Instance.Player.ID, GameInstance.Instance.Player.NickName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, FB.UserId, string.Empty, UpdateGPAccountInfoHandler);
+            WWWManager.UpdateAccountInfo(GameInstance.Instance.Player.ID, GameInstance.Instance.Player.NickName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, FB.UserId, string.Empty, UpdateAccountInfoHandler);
         }
     }
 
@@ -62,13 +62,13 @@ public class ChooseToLoginPanel : MonoBehaviour
         GameInstance.Instance.Player.GoogleID = Social.localUser.id;
         GameInstance.Instance.SavePlayerProfile();       
         // Only the last id slot carries the Google id; the Facebook call fills the slot before it.
-        WWWManager.UpdateAccountInfo(GameInstance.Instance.Player.ID, GameInstance.Instance.Player.NickName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,string.Empty,Social.localUser.id, UpdateGPAccountInfoHandler);
+        WWWManager.UpdateAccountInfo(GameInstance.Instance.Player.ID, GameInstance.Instance.Player.NickName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,string.Empty,Social.localUser.id, UpdateAccountInfoHandler);
     }
     
     /// <summary>
     /// Both login paths report here; on false the panel stays inactive and is not destroyed.
     /// </summary>
-    IEnumerator UpdateGPAccountInfoHandler(bool result)
+    IEnumerator UpdateAccountInfoHandler(bool result)
     {
         if (result)
         {

@@ -28,7 +28,7 @@ public class FBLoadPicture : MonoBehaviour
             tmp.FBID = FBID;
             tmp.IconCallBack = LoadIconCallback;
 		
-		List<IconPicture> Current_WaitForLoad = GetShotList();
+		List<IconPicture> Current_WaitForLoad = GetShortestList();
         Current_WaitForLoad.Add(tmp);
 		
 		// Only the first entry added to an empty queue starts loading; later entries are picked up
@@ -56,7 +56,7 @@ public class FBLoadPicture : MonoBehaviour
 	/// Picks the shorter of queues 1 and 2, preferring 1 on a tie, then switches to queue 3 when it
 	/// is no longer than that choice, so ties go to queue 3.
 	/// </summary>
-	List<IconPicture> GetShotList()
+	List<IconPicture> GetShortestList()
 	{
 		List<IconPicture> Current_WaitForLoad = null;
 		if(WaitForLoad_1.Count <= WaitForLoad_2.Count)

@@ -53,7 +53,7 @@ public class FriendItem : MonoBehaviour
 			if(!friendInfos.ContainsKey(fbid)||friendInfos[fbid].firstName.Length <= 0)
 			{
                 Debug.Log("FriendItem::ThisID()--load first name"+fbid);
-				SocialNetworkManager.FBFristName(fbid, getNameCallBack);
+				SocialNetworkManager.FBFirstName(fbid, getNameCallBack);
 			}
 			else
 			{

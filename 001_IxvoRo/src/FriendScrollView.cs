@@ -122,13 +122,13 @@ public class FriendScrollView : MonoBehaviour
                     go.transform.localPosition = new Vector3(0, 0, 0);
                     go.SetActive(true);
                     string key = keyList[i];
-                    FriendItem olditem = go.GetComponent<FriendItem>();
+                    FriendItem friendItem = go.GetComponent<FriendItem>();
                     // ThisID is set first because its setter starts the name and picture loading
                     // for this friend.
-                    olditem.ThisID = key;
-                    olditem.ThisNumber = (i + 1).ToString();
-                    olditem.ThisScore = RankList[key];
-                    olditem.ThisGrid = FriendsGrid;
+                    friendItem.ThisID = key;
+                    friendItem.ThisNumber = (i + 1).ToString();
+                    friendItem.ThisScore = RankList[key];
+                    friendItem.ThisGrid = FriendsGrid;
                 }
             }
 
@@ -157,11 +157,11 @@ public class FriendScrollView : MonoBehaviour
                 GMDebug.Log("FriendScrollView::TestForItems frienditem != null" + key);
                 go.transform.parent = FriendsGrid.transform;
                 go.transform.localScale = new Vector3(1, 1, 1);
-                FriendItem olditem = go.GetComponent<FriendItem>();
-                olditem.ThisID = key;
-                olditem.ThisNumber = i.ToString();
-                olditem.ThisScore = test[key];
-                olditem.ThisGrid = FriendsGrid;
+                FriendItem friendItem = go.GetComponent<FriendItem>();
+                friendItem.ThisID = key;
+                friendItem.ThisNumber = i.ToString();
+                friendItem.ThisScore = test[key];
+                friendItem.ThisGrid = FriendsGrid;
                 i--;
             }
         }
@@ -179,9 +179,9 @@ public class FriendScrollView : MonoBehaviour
                 GMDebug.Log("FriendScrollView::TestForItems frienditem != null");
                 go.transform.parent = FriendsGrid.transform;
                 go.transform.localScale = new Vector3(1, 1, 1);
-                FriendItem olditem = go.GetComponent<FriendItem>();
-                olditem.ThisNumber = (i+1).ToString();
-                olditem.ThisGrid = FriendsGrid;
+                FriendItem friendItem = go.GetComponent<FriendItem>();
+                friendItem.ThisNumber = (i+1).ToString();
+                friendItem.ThisGrid = FriendsGrid;
             }
 
             FriendsGrid.GetComponent<UIGrid>().repositionNow = true;

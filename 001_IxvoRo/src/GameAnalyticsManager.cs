@@ -16,7 +16,7 @@ public class GameAnalyticsManager : MonoBehaviour
     /// <summary>
     /// amount is passed as an integer; the caller sends the price multiplied by 100.
     /// </summary>
-    public static void TrackMoneyTractions(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string signature = null)
+    public static void TrackMoneyTransactions(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string signature = null)
     {
         GameAnalytics.NewBusinessEventGooglePlay(currency, amount, itemType, itemId, cartType, receipt, signature);
     }

@@ -50,8 +50,8 @@ internal static class GameController {
 
     #endregion
     #region Audio Related functions
-    public static void SetSoundObjects (GameObject soundObj, GameObject contSoundOjb, GameObject bgmObj, GameObject customerSoundObj) {
-        gamecontrollerHelper.SetSoundObjects (soundObj, contSoundOjb, bgmObj, customerSoundObj);
+    public static void SetSoundObjects (GameObject soundObj, GameObject contSoundObj, GameObject bgmObj, GameObject customerSoundObj) {
+        gamecontrollerHelper.SetSoundObjects (soundObj, contSoundObj, bgmObj, customerSoundObj);
     }
 
     #endregion

@@ -460,12 +460,12 @@ public class GameControllerHelper : FSMBase {
 		}
 
 		// Create it
-		GameObject SinglePlayerResultPanel = GameObject.Find("UI Root");
-		if(SinglePlayerResultPanel != null)
+		GameObject uiRoot = GameObject.Find("UI Root");
+		if(uiRoot != null)
 		{
 			SinglePlayerPanel = Instantiate (Resources.Load ("Prefabs/GameUI/SinglePlayerResultPanel")) as GameObject;
 			SinglePlayerPanel.GetComponent<SinglePlayerResult>().UpdateResult(iScore);
-			SinglePlayerPanel.transform.parent = SinglePlayerResultPanel.transform;
+			SinglePlayerPanel.transform.parent = uiRoot.transform;
 			// The scale is reset to 1 after parenting, so the panel does not carry over the
 			// prefab's scale under the UI root.
 			SinglePlayerPanel.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -476,8 +476,7 @@ public class GameControllerHelper : FSMBase {
 	}
 	/// <summary>
 	/// Works the same way as the single-player panel, but for the two-player prefab and both
-	/// scores. The local variable name is reused from the single-player version, but here it holds
-	/// the UI root.
+	/// scores.
 	/// </summary>
 	public IEnumerator Spawn2PlayersResultPanel(int iP1Score, int iP2Score)
 	{
@@ -489,12 +488,12 @@ public class GameControllerHelper : FSMBase {
 		}
 
 		// Create it
-		GameObject SinglePlayerResultPanel = GameObject.Find("UI Root");
-		if(SinglePlayerResultPanel != null)
+		GameObject uiRoot = GameObject.Find("UI Root");
+		if(uiRoot != null)
 		{
 			TwoPlayerPanel = Instantiate (Resources.Load ("Prefabs/GameUI/TwoPlayerResultPanel")) as GameObject;
 			TwoPlayerPanel.GetComponent<TwoPlayerResult>().UpdateResult(iP1Score, iP2Score);
-			TwoPlayerPanel.transform.parent = SinglePlayerResultPanel.transform;
+			TwoPlayerPanel.transform.parent = uiRoot.transform;
 			TwoPlayerPanel.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
 		

@@ -515,7 +515,7 @@ public class GameInstance
     /// <summary>
     /// Reverses DoEncrypt with the same key derivation, mode and padding.
     /// </summary>
-    private string DoDecrypt(byte[] toEncryptArray, string key)
+    private string DoDecrypt(byte[] toDecryptArray, string key)
     {
         byte[] keyArray;
 
@@ -529,7 +529,7 @@ public class GameInstance
         tdes.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
 
         ICryptoTransform cTransform = tdes.CreateDecryptor();
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
         tdes.Clear();
 
         return Encoding.UTF8.GetString(resultArray);
@@ -541,7 +541,7 @@ public class GameInstance
     private string DoDecrypt(string cipherString, string key)
     {
         byte[] keyArray;
-        byte[] toEncryptArray = Convert.FromBase64String(cipherString);
+        byte[] toDecryptArray = Convert.FromBase64String(cipherString);
 
         MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
         keyArray = hashmd5.ComputeHash(Encoding.ASCII.GetBytes(key));
@@ -553,7 +553,7 @@ public class GameInstance
         tdes.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
 
         ICryptoTransform cTransform = tdes.CreateDecryptor();
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
         tdes.Clear();
 
         return Encoding.UTF8.GetString(resultArray);

@@ -155,8 +155,8 @@ public class MainGameController : MonoBehaviour
     {
         Transform tweenObj = Go.transform.parent;
         tweenObj.GetComponent<TweenScale>().AddOnFinished(delegate { gameState = GameState.ready; });
-        SelfDestroy omae =tweenObj.GetComponent<SelfDestroy>();
-        tweenObj.GetComponent<TweenScale>().AddOnFinished(omae.selfDestroy);
+        SelfDestroy selfDestroy =tweenObj.GetComponent<SelfDestroy>();
+        tweenObj.GetComponent<TweenScale>().AddOnFinished(selfDestroy.selfDestroy);
         tweenObj.GetComponent<TweenScale>().PlayReverse();
         // Clears the first-play flag and saves it, so the how-to-play panel appears only until it
         // is first dismissed.

@@ -132,7 +132,7 @@ public class ScoreSimulation:MonoBehaviour {
             // is used instead, or a random "Player N" when that cannot be fetched.
             if (player.LoginID.Length >= 20){
                 if (FB.IsLoggedIn && FBID.Length > 0) {
-                    SocialNetworkManager.FBFristName(FBID, NameCallBack);
+                    SocialNetworkManager.FBFirstName(FBID, NameCallBack);
                 }
                 else {
                     OppName.text = "Player " + Random.Range(1, 100).ToString();

@@ -166,7 +166,7 @@ public class SinglePlayerResult : MonoBehaviour {
 			GameInstance.Instance.Player.BusinessToken,
 			GameInstance.Instance.Player.FacebookID,
 			GameInstance.Instance.Player.GoogleID,
-			UploadUserNameHandler);	
+			UpdatePlayerHandler);	
 
 	}
 	
@@ -174,7 +174,7 @@ public class SinglePlayerResult : MonoBehaviour {
 	/// Points are converted only after the player update succeeds, so the server has the social ids
 	/// before the conversion request.
 	/// </summary>
-	IEnumerator UploadUserNameHandler(bool result)
+	IEnumerator UpdatePlayerHandler(bool result)
 	{
 		if(result)
 		{

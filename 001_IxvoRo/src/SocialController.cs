@@ -78,7 +78,7 @@ public class SocialController : MonoBehaviour
     /// <summary>
     /// Answers from FBFriendInfo when the name is known, otherwise asks Facebook and keeps it.
     /// </summary>
-    public void FBFristName(string fbid, SocialDelegate.STRING_DELEGATE firstNameCallBack)
+    public void FBFirstName(string fbid, SocialDelegate.STRING_DELEGATE firstNameCallBack)
     {
         FBFriendInfo info = GetInfo(fbid);
         if (!string.IsNullOrEmpty(info.firstName))

@@ -14,7 +14,7 @@ public class SocialNetworkManager
     /// "SocialNetwork" object the next two find by name, so field order matters.
     /// </summary>
     private static SocialController socialControllerHelper = new GameObject("SocialNetwork").AddComponent<SocialController>();
-    private static FBLoadPicture facebookPictueLoader = GameObject.Find("SocialNetwork").AddComponent<FBLoadPicture>();
+    private static FBLoadPicture facebookPictureLoader = GameObject.Find("SocialNetwork").AddComponent<FBLoadPicture>();
     private static NotificationMessage notificationMessage = GameObject.Find("SocialNetwork").AddComponent<NotificationMessage>();
 
     private static SocialDelegate.FRIEND_LIST mFriendListCallBack = null;
@@ -47,7 +47,7 @@ public class SocialNetworkManager
         // The helper components must survive scene loads because pending callbacks and caches live
         // on them.
         UnityEngine.Object.DontDestroyOnLoad(socialControllerHelper);
-        UnityEngine.Object.DontDestroyOnLoad(facebookPictueLoader);
+        UnityEngine.Object.DontDestroyOnLoad(facebookPictureLoader);
 
         // Auto-login happens only for a player with a saved nickname; Facebook takes priority over
         // Google when both IDs are set.
@@ -55,7 +55,7 @@ public class SocialNetworkManager
         {
             if (!GameInstance.Instance.Player.FacebookID.Equals(string.Empty))
             {
-                socialControllerHelper.Login(true, false, false, AutooginCallBack, true, true, true);
+                socialControllerHelper.Login(true, false, false, AutoLoginCallBack, true, true, true);
             }
             else if (!GameInstance.Instance.Player.GoogleID.Equals(string.Empty))
             {
@@ -217,19 +217,19 @@ public class SocialNetworkManager
         {
             if (FB.IsLoggedIn)
             {
-                facebookPictueLoader.LoadIcon(fbid, pictureCallBack);
+                facebookPictureLoader.LoadIcon(fbid, pictureCallBack);
             }
         }
     }
 
-    public static void FBFristName(string fbid, SocialDelegate.STRING_DELEGATE firstNameCallBack)
+    public static void FBFirstName(string fbid, SocialDelegate.STRING_DELEGATE firstNameCallBack)
     {
         if (FB.IsInitialized)
         {
             if (FB.IsLoggedIn)
             {
-                Debug.Log("SocialNetworkManager::FBFristName()");
-                socialControllerHelper.FBFristName(fbid, firstNameCallBack);
+                Debug.Log("SocialNetworkManager::FBFirstName()");
+                socialControllerHelper.FBFirstName(fbid, firstNameCallBack);
             }
         }
     }
@@ -266,7 +266,7 @@ public class SocialNetworkManager
         return socialControllerHelper.FBFriendInfo;
     }
 
-    static void AutooginCallBack(bool result)
+    static void AutoLoginCallBack(bool result)
     {
         if (result)
         {

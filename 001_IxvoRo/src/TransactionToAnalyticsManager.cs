@@ -15,7 +15,7 @@ public class TransactionToAnalyticsManager : MonoBehaviour {
         // The receipt must be JSON with a signature key, otherwise the lookup throws and no
         // service gets the event. A price of 0.99 becomes 99; the cast truncates rather than
         // rounds.
-        GameAnalyticsManager.TrackMoneyTractions(e.PurchasedItem.isoCurrencySymbol, (int)(e.PurchasedItem.priceInLocalCurrency * 100), e.PurchasedItem.name, e.PurchasedItem.Id, "Shop", e.Receipt, dic["signature"].ToString());
+        GameAnalyticsManager.TrackMoneyTransactions(e.PurchasedItem.isoCurrencySymbol, (int)(e.PurchasedItem.priceInLocalCurrency * 100), e.PurchasedItem.name, e.PurchasedItem.Id, "Shop", e.Receipt, dic["signature"].ToString());
         ChartboostAnalyticsManager.TrackIAP(e.PurchasedItem.name, e.PurchasedItem.description, e.PurchasedItem.priceInLocalCurrency.ToString(), e.PurchasedItem.isoCurrencySymbol, e.PurchasedItem.Id, e.Receipt, dic["signature"].ToString());
 
         // Log in addition to GA

@@ -1088,7 +1088,7 @@ public class WWWController : MonoBehaviour
 		client.WebPost( szUrl, form, SERVER_TIMEOUT );		
 	}
 	
-	public void		DoGetPlayerProfile(WWWControllerDelegate.STREAMDATA_RESULT handler)
+	public void		DoGetPlayerGameData(WWWControllerDelegate.STREAMDATA_RESULT handler)
 	{
 		StartLoadingBar();
 		m_hStreamDataResultHandler = handler;

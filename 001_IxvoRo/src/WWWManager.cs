@@ -171,7 +171,7 @@ internal static class WWWManager
     }
     public static void GetPlayerGameData(WWWControllerDelegate.STREAMDATA_RESULT handler)
     {
-        wwwcontrollerHelper.DoGetPlayerProfile(handler);
+        wwwcontrollerHelper.DoGetPlayerGameData(handler);
     }
     #endregion
 

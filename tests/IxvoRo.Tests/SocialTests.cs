@@ -39,7 +39,7 @@ namespace IxvoRo.Tests
             bool bInvited = false;
 
             SocialNetworkManager.FriendList(list => friends = list);
-            SocialNetworkManager.FBFristName("300", (id, name) => szName = name);
+            SocialNetworkManager.FBFirstName("300", (id, name) => szName = name);
             SocialNetworkManager.InviteFriend("Play with me", result => bInvited = result);
 
             Assert.Equal(new[] { "200", "300" }, friends);

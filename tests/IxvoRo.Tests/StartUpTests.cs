@@ -23,7 +23,7 @@ namespace IxvoRo.Tests
             CLevel level;
             GameInstance.Instance.LevelManager.GetCurrentLevel((int)CLevel.LVL_CAT.PLAYER, 1, out level);
             Assert.Equal(100, level.LevelConstraints["XP"]);
-            Assert.Contains(AchievementDataReader.archievement, a => a.Type == "combo");
+            Assert.Contains(AchievementDataReader.achievements, a => a.Type == "combo");
         }
     }
 }

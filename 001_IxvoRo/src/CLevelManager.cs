@@ -164,14 +164,6 @@ public class CLevelManager
             XmlElement root = hDocument.DocumentElement;
             hDocument.InsertBefore(xmldecl, root);
 
-            //Create Stream
-            MemoryStream stream = new MemoryStream();
-            byte[] data = UTF8Encoding.UTF8.GetBytes(hDocument.OuterXml);
-            stream.Write(data, 0, data.Length);
-            stream.Position = 0;
-
-            // The reader is built from the document text itself; the memory stream filled above is
-            // not read.
             XmlReader xmlReader = XmlReader.Create(new StringReader(hDocument.OuterXml));
             GMDebug.Log(hDocument.InnerXml);
 

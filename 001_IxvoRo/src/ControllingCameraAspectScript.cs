@@ -21,8 +21,7 @@ public class ControllingCameraAspectScript : MonoBehaviour {
             // For scaleheight 0.75 the view starts at y 0.125, centring it with equal bars.
             rect.y = (1.0f - scaleheight) / 2.0f;
             
-            camera
-            .rect = rect;
+            camera.rect = rect;
 
             IxvoRo.Platform_All.GMDebug.Log("ControllingCameraAspectScript::Start() - Scaled height is less than current height, add letterbox");
         } else {

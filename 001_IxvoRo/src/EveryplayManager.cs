@@ -14,7 +14,6 @@ public class EveryplayManager :MonoBehaviour
     {
         string systemVersion = UnityEngine.SystemInfo.operatingSystem.ToLower();
         IxvoRo.Platform_All.GMDebug.Log("EveryplayManager::IsLollipop()--" + systemVersion);
-        string lengthString = string.Empty;
         if (systemVersion.Length < 14)
         {
             return false;

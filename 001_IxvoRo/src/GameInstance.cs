@@ -459,11 +459,6 @@ public class GameInstance
             XmlElement root = doc.DocumentElement;
             doc.InsertBefore(decl, root);
 
-            MemoryStream memStream = new MemoryStream();
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(doc.OuterXml);
-            memStream.Write(data, 0, data.Length);
-            memStream.Position = 0;
-
             System.Xml.XmlReader reader = System.Xml.XmlReader.Create(new StringReader(doc.OuterXml));
 
             // Logs the whole decrypted document.

@@ -416,7 +416,7 @@ public class MainGameController : MonoBehaviour
 					    // that is about 21.5 targets, and at Timer 0 it is 6, so the allowed count
 					    // shrinks as the round runs down. A spawn also needs the cooldown to have
 					    // expired.
-					    if ((6 * (Mathf.Exp ((float)Timer / 60f) * 1.5f - 0.5f)) >= TargetNow [i] && coolDownTime [i] <= 0) {
+					    if ((6 * (Mathf.Exp (Timer / 60f) * 1.5f - 0.5f)) >= TargetNow [i] && coolDownTime [i] <= 0) {
 						    TargetNow [i]++;
 						    CreateTargetObj (i);
 						    // The next cooldown is scaled by the remaining time fraction, clamped

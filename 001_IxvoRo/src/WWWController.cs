@@ -121,15 +121,7 @@ public class WWWController : MonoBehaviour
 		
 		try
 		{
-			using (System.IO.StringWriter sw = new System.IO.StringWriter())
-			{
-				using (XmlTextWriter writer = new XmlTextWriter(sw))
-				{
-					writer.Formatting = Formatting.Indented;
-
-					szRet = Newtonsoft.Json.JsonConvert.SerializeObject(pObject); 
-				}
-			}
+			szRet = Newtonsoft.Json.JsonConvert.SerializeObject(pObject); 
 		}
 		catch(Exception ex)
 		{
@@ -169,7 +161,6 @@ public class WWWController : MonoBehaviour
 			{			    
 				// NOTE: We can't serialize generic type to a data contract file by using XmlSerializer ...
 			    DataContractSerializer nSerializer = new DataContractSerializer(typeof(T));
-				string szCryStr = string.Empty;
 				
 				using (StreamWriter oWriter = new StreamWriter(szFilePath)) 
 				{
@@ -178,8 +169,6 @@ public class WWWController : MonoBehaviour
                         txtWriter.Formatting = System.Xml.Formatting.Indented;
                         nSerializer.WriteObject(txtWriter, pObject);
                         txtWriter.Flush();
-
-						szCryStr = oWriter.ToString();
                     }
                 }
 			}
@@ -238,15 +227,6 @@ public class WWWController : MonoBehaviour
 			XmlElement root = doc.DocumentElement;
 			if( !(doc.FirstChild is XmlDeclaration) )
 				doc.InsertBefore(xmldecl, root);
-			
-			// Creates and instance of Memory stream with read write access.
-
-			MemoryStream oMS = new MemoryStream();
-			
-			// Convert the string to byte array and write it to memory stream.
-			byte[] daArray = System.Text.Encoding.Unicode.GetBytes(doc.OuterXml);
-			oMS.Write(daArray, 0, daArray.Length);
-			oMS.Position = 0;
 			
 			XmlReader reader = XmlReader.Create(new System.IO.StringReader(doc.OuterXml));
 			
@@ -359,7 +339,6 @@ public class WWWController : MonoBehaviour
 			
 		if(szInput.Length > 0)
 		{			
-			bool bResult = false;
 			Debug.Log("szInput = " + szInput); 
 			
 			if( null != m_hStreamDataResultHandler )
@@ -683,7 +662,7 @@ public class WWWController : MonoBehaviour
 	public void		DoGetFriendLeadingBoard(string szLeaderBoardID, string szPlayerID, List<string> friends
 	                                        ,WWWControllerDelegate.GET_LEADER_BOARD handler)
 	{
-		if( !szPlayerID.Equals("0") != false && !szPlayerID.Equals("-1") != false && friends.Count > 0 )
+		if( !szPlayerID.Equals("0") && !szPlayerID.Equals("-1") && friends.Count > 0 )
 		{
 			StartLoadingBar();
 			m_hGetLeaderBoardHandler = handler;
@@ -733,7 +712,7 @@ public class WWWController : MonoBehaviour
 	public void		DoPostResult(string szLeaderBoardID, string szPlayerID, string szResult
 	                             ,WWWControllerDelegate.WWW_RESULT handler)
 	{
-		if( !szPlayerID.Equals("0") != false && !szPlayerID.Equals("-1") != false && !szPlayerID.Equals("1") != false )
+		if( !szPlayerID.Equals("0") && !szPlayerID.Equals("-1") && !szPlayerID.Equals("1") )
 		{
 			StartLoadingBar();
 			m_hWWWHandler = handler;
@@ -868,7 +847,7 @@ public class WWWController : MonoBehaviour
 	                                        ,WWWControllerDelegate.WWW_RESULT handler)
 	{
 		// Do not update if the regist player is a Guest or Some error occurred while registering ...
-		if( !playerID.Equals("0") != false && !playerID.Equals("-1") != false && !playerID.Equals("1") != false )
+		if( !playerID.Equals("0") && !playerID.Equals("-1") && !playerID.Equals("1") )
 		{
 			StartLoadingBar();
 			m_hWWWHandler = handler;
@@ -898,7 +877,7 @@ public class WWWController : MonoBehaviour
 	                                        ,WWWControllerDelegate.WWW_RESULT handler)
 	{
 		// Do not update if the regist player is a Guest or Some error occurred while registing ...
-		if( !playerID.Equals("0") != false && !playerID.Equals("-1") != false && !playerID.Equals("1") != false )
+		if( !playerID.Equals("0") && !playerID.Equals("-1") && !playerID.Equals("1") )
 		{
 			StartLoadingBar();
 			m_hWWWHandler = handler;
@@ -930,7 +909,7 @@ public class WWWController : MonoBehaviour
 	public void	DoGetMessages(int nature, string szPlayerID, DateTime dtEffective, DateTime dtExpiredDate
 	                          ,int iStart, int iNumOfRows, WWWControllerDelegate.MSG_RESULT handler)
 	{
-		if( !szPlayerID.Equals("0") != false && !szPlayerID.Equals("-1") != false && !szPlayerID.Equals("1") != false )
+		if( !szPlayerID.Equals("0") && !szPlayerID.Equals("-1") && !szPlayerID.Equals("1") )
 		{
 			StartLoadingBar();
 			m_hMessageHandler = handler;
@@ -959,7 +938,7 @@ public class WWWController : MonoBehaviour
 	public void	DoGetMessagesWithFB(int nature, string szPlayerID, DateTime dtEffective, DateTime dtExpiredDate
 	                          			,int iStart, int iNumOfRows, string szFacebookID, string szGoogleID, WWWControllerDelegate.MSG_RESULT handler)
 	{
-		if( !szPlayerID.Equals("0") != false && !szPlayerID.Equals("-1") != false && !szPlayerID.Equals("1") != false )
+		if( !szPlayerID.Equals("0") && !szPlayerID.Equals("-1") && !szPlayerID.Equals("1") )
 		{
 			StartLoadingBar();
 			m_hMessageHandler = handler;

@@ -12,7 +12,7 @@ public class pfWWWDialogueScript : MonoBehaviour {
         if(bnDismiss != null) {
             // Requires a UIEventListener on the dismiss button; a button without one throws in
             // Start.
-            bnDismiss.GetComponent<UIEventListener>().onClick = (UIEventListener.VoidDelegate)DoDismiss;
+            bnDismiss.GetComponent<UIEventListener>().onClick = DoDismiss;
         }
 	}
 	

@@ -115,13 +115,6 @@ namespace WelnoVioLib
                     doc.InsertBefore(xmldecl, root);
                 }
 
-                MemoryStream outputStream = new MemoryStream();
-                Byte[] buffer = Encoding.Unicode.GetBytes(doc.OuterXml);
-                outputStream.Write(buffer, 0, buffer.Length);
-                outputStream.Position = 0;
-
-                // Reads from the string form of the document; the output stream above is not used
-                // by the serializer.
                 XmlReader xmlReader = XmlReader.Create(new StringReader(doc.OuterXml));
 
                 DataContractSerializer serializer = new DataContractSerializer(typeof(T));

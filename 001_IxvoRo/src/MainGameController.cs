@@ -416,16 +416,16 @@ public class MainGameController : MonoBehaviour
 					    // that is about 21.5 targets, and at Timer 0 it is 6, so the allowed count
 					    // shrinks as the round runs down. A spawn also needs the cooldown to have
 					    // expired.
-					    if ((6 * (Mathf.Exp (Timer / 60f) * 1.5f - 0.5f)) >= TargetNow [i] && coolDownTime [i] <= 0) {
+					    if ((MaxTargetNumber * (Mathf.Exp (Timer / MaxTime) * 1.5f - 0.5f)) >= TargetNow [i] && coolDownTime [i] <= 0) {
 						    TargetNow [i]++;
 						    CreateTargetObj (i);
 						    // The next cooldown is scaled by the remaining time fraction, clamped
 						    // to at least 0.2. Example: at Timer 30 a roll of 1.0 gives 0.5
 						    // seconds, and at Timer 6 the same roll gives 0.2 seconds.
-						    coolDownTime [i] = Random.Range (0.3f, 1.8f) * Mathf.Clamp (Timer / 60f, 0.2f, 1);
+						    coolDownTime [i] = Random.Range (0.3f, 1.8f) * Mathf.Clamp (Timer / MaxTime, 0.2f, 1);
 					    }
 
-					    if (FeverValue[i] >= 100)
+					    if (FeverValue[i] >= feverMax)
 					    {
 						    foreach (TargetObject tempTarObj in targetObj)
 						    {
@@ -456,14 +456,14 @@ public class MainGameController : MonoBehaviour
 						    if (FeverValue[i] <= 0) {
 							    FeverValue[i] = 0;
 						    }
-						    FeverBar[i].value = FeverValue[i] / 100f;
+						    FeverBar[i].value = FeverValue[i] / feverMax;
 					    }
 				    }else {
 
 					    // During fever the bar drains 100/feverTime = 20 points per second, so a
 					    // full bar of 100 lasts feverTime seconds.
-					    FeverValue[i] -= Time.deltaTime * 100 / feverTime;
-					    FeverBar[i].value = FeverValue[i] / 100f;
+					    FeverValue[i] -= Time.deltaTime * feverMax / feverTime;
+					    FeverBar[i].value = FeverValue[i] / feverMax;
 
 					    if (FeverValue[i] <= 0)
 					    {
@@ -485,7 +485,7 @@ public class MainGameController : MonoBehaviour
 				    }
 			    }
 
-			    TimeRemain.value = (Timer / 60f);
+			    TimeRemain.value = (Timer / MaxTime);
                 TimeRemainLabel.text = TimeToString(Timer);
 
 			break;
@@ -717,7 +717,7 @@ public class MainGameController : MonoBehaviour
 				return 3;
 			else if (Range >= 75 && Range < 90)
 				return 4;
-			else if (Range >= 90 && Range < 100)
+			else if (Range >= 90 && Range < feverMax)
 				return 6;
 
 			return 0;

@@ -348,12 +348,12 @@ public class TargetObject:MonoBehaviour {
 		TimerAddPrefab.GetComponent<TweenPosition>().ResetToBeginning();
 		SpriteRenderer SR = TimerPic.GetComponent<SpriteRenderer>();
 		SR.transform.parent = this.transform;
-		// The fade-out is frame-rate dependent and ends once alpha drops below 0.1; it pauses
-		// while the game state is the default enum value.
+		// The fade-out is frame-rate dependent and ends once alpha drops below 0.1; it waits
+		// while the game is paused.
 		while(SR.color.a > 0.1f){
 			SR.color = Color.Lerp(SR.color,new Color(SR.color.r,SR.color.g,SR.color.b,0),Time.deltaTime*2);
 			SR.transform.localPosition += Vector3.up*0.03f;
-			while (MainGameController.Instance.gameState == default(MainGameController.GameState)){
+			while (MainGameController.Instance.gameState == MainGameController.GameState.Pause){
 				yield return new WaitForEndOfFrame();
 			}
 			yield return new WaitForEndOfFrame();
@@ -405,7 +405,7 @@ public class TargetObject:MonoBehaviour {
 		while(SR.color.a > 0.1f){
 			SR.color = Color.Lerp(SR.color,new Color(SR.color.r,SR.color.g,SR.color.b,0),Time.deltaTime*2);
 			Pic.localPosition += Vector3.up*0.03f;
-			while (MainGameController.Instance.gameState == default(MainGameController.GameState)){
+			while (MainGameController.Instance.gameState == MainGameController.GameState.Pause){
 				yield return new WaitForEndOfFrame();
 			}
 			yield return new WaitForEndOfFrame();

@@ -668,7 +668,7 @@ public class WWWController : MonoBehaviour
 			m_hGetLeaderBoardHandler = handler;
 
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("gameID", 2);
+			form.AddField("gameID", WWWManager.GAME_ID);
 			form.AddField("lbid", szLeaderBoardID);
 			form.AddField("pid", szPlayerID);
 			
@@ -699,7 +699,7 @@ public class WWWController : MonoBehaviour
 		
 		string szUrl = string.Format("http://{0}/PlayerRESTService/getLeadingBoard/{1}/{2}/{3}/{4}/{5}/{6}", 
 			ServerURL, 
-			2, 
+			WWWManager.GAME_ID, 
 			szLeaderBoardID, 
 			szPlayerID, 
 			iStart, 
@@ -718,7 +718,7 @@ public class WWWController : MonoBehaviour
 			m_hWWWHandler = handler;
 
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("gameID", 2);
+			form.AddField("gameID", WWWManager.GAME_ID);
 			form.AddField("lbid", szLeaderBoardID);
 			form.AddField("pid", szPlayerID);
 			form.AddField("result", szResult);
@@ -751,7 +751,7 @@ public class WWWController : MonoBehaviour
 		m_hPlayerHandler = handler;
 		
 		UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-		form.AddField("gameID", 2);
+		form.AddField("gameID", WWWManager.GAME_ID);
 		form.AddField("udid", szUDID);
 
 		WWW_Wrapper client = new WWW_Wrapper(this);
@@ -766,7 +766,7 @@ public class WWWController : MonoBehaviour
 		m_hPlayerHandler = handler;
 			
 		UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-		form.AddField("gameID", 2);
+		form.AddField("gameID", WWWManager.GAME_ID);
 		form.AddField("loginID", szPlayerLoginID);
 		form.AddField("pswHash", szPassword);
 		form.AddField("localizedName", string.Empty);
@@ -783,7 +783,7 @@ public class WWWController : MonoBehaviour
 			
 		WWW_Wrapper client = new WWW_Wrapper(this);
 		client.WWWHandler = LogoutHandler;
-		client.WebGet( "http://" + ServerURL + "/LoginRESTService/logout/" + 2.ToString() 
+		client.WebGet( "http://" + ServerURL + "/LoginRESTService/logout/" + WWWManager.GAME_ID.ToString() 
 		                             + "/" + DoEncode(szPlayerLoginID), SERVER_TIMEOUT );	
 	}
 	
@@ -795,7 +795,7 @@ public class WWWController : MonoBehaviour
 			
 		WWW_Wrapper client = new WWW_Wrapper(this);
 		client.WWWHandler = CheckIDHandler;
-		client.WebGet( "http://" + ServerURL + "/LoginRESTService/checkID/" + 2.ToString() 
+		client.WebGet( "http://" + ServerURL + "/LoginRESTService/checkID/" + WWWManager.GAME_ID.ToString() 
 		                             + "/" + DoEncode(szPlayerLoginID), SERVER_TIMEOUT );
 	}
 	
@@ -819,7 +819,7 @@ public class WWWController : MonoBehaviour
 		else
 		{
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("gameID", 2);
+			form.AddField("gameID", WWWManager.GAME_ID);
 			form.AddField("loginID", player.LoginID);
 			form.AddField("udid", UnityEngine.SystemInfo.deviceUniqueIdentifier);				
 
@@ -835,7 +835,7 @@ public class WWWController : MonoBehaviour
 		m_hPlayerHandler = handler;
 		
 		UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-		form.AddField("gameID", 2);
+		form.AddField("gameID", WWWManager.GAME_ID);
 		form.AddField("udid", szUDID);
 
 		WWW_Wrapper client = new WWW_Wrapper(this);
@@ -853,7 +853,7 @@ public class WWWController : MonoBehaviour
 			m_hWWWHandler = handler;
 
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("gameID", 2);
+			form.AddField("gameID", WWWManager.GAME_ID);
 			form.AddField("id", playerID);
 			form.AddField("fb", szFacebookID);
 			form.AddField("gp", szGoogleID);
@@ -883,7 +883,7 @@ public class WWWController : MonoBehaviour
 			m_hWWWHandler = handler;
 
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("gameID", 2);
+			form.AddField("gameID", WWWManager.GAME_ID);
 			form.AddField("id", playerID);
 			form.AddField("lg", loginName);
 			form.AddField("fn", firstName);
@@ -923,7 +923,7 @@ public class WWWController : MonoBehaviour
 			WWW_Wrapper client = new WWW_Wrapper(this);
 			client.WWWHandler = GetMessageHandler;
 			string szUrl = string.Format("http://{0}/PlayerRESTService/getMessages/{1}/{2}/{3}", ServerURL
-			                                 ,2.ToString()
+			                                 ,WWWManager.GAME_ID.ToString()
 			                                 ,nature.ToString(), szPlayerID);
 			
 			client.WebPost( szUrl, form, SERVER_TIMEOUT );	
@@ -954,7 +954,7 @@ public class WWWController : MonoBehaviour
 			WWW_Wrapper client = new WWW_Wrapper(this);
 			client.WWWHandler = GetMessageHandler;
 			string szUrl = string.Format("http://{0}/PlayerRESTService/getMessagesWithFB/{1}/{2}/{3}", ServerURL
-			                                 ,2.ToString()
+			                                 ,WWWManager.GAME_ID.ToString()
 			                                 ,nature.ToString(), szPlayerID);
 			
 			client.WebPost( szUrl, form, SERVER_TIMEOUT );	
@@ -999,7 +999,7 @@ public class WWWController : MonoBehaviour
 		if(szContent.Length > 0)
 		{
 			UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-			form.AddField("gameID", 2);
+			form.AddField("gameID", WWWManager.GAME_ID);
 			form.AddField("msgContent", szContent);
 
 			WWW_Wrapper client = new WWW_Wrapper(this);
@@ -1016,7 +1016,7 @@ public class WWWController : MonoBehaviour
 		m_hGetLuckyDrawHandler = handler;
 		
 		UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-		form.AddField("gameID", 2);
+		form.AddField("gameID", WWWManager.GAME_ID);
 		form.AddField("pid", szPlayerID);
 		form.AddField("currentDT", szCurrentDT);
 		form.AddField("ldid", szLuckyDrawID);
@@ -1034,7 +1034,7 @@ public class WWWController : MonoBehaviour
 		m_hWWWHandler = handler;
 		
 		UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-		form.AddField("gameID", 2);
+		form.AddField("gameID", WWWManager.GAME_ID);
 		form.AddField("pid", PlayerID);
 		form.AddField("pts", GamePoints);
 		form.AddField("fb", szFacebookID);
@@ -1062,7 +1062,7 @@ public class WWWController : MonoBehaviour
 		WWW_Wrapper client = new WWW_Wrapper(this);
 		client.WWWHandler = PostPlayerGameDataHandler;
 		// ...../postPlayerGameData/<game id>/<type name>/<player id>/<score> --------------------
-		string szUrl = string.Format("http://{0}/PlayerRESTService/postPlayerGameData/{1}/{2}/{3}/{4}", ServerURL, 2
+		string szUrl = string.Format("http://{0}/PlayerRESTService/postPlayerGameData/{1}/{2}/{3}/{4}", ServerURL, WWWManager.GAME_ID
 		                             ,"1", PlayerID, GamePoints);
 		client.WebPost( szUrl, form, SERVER_TIMEOUT );		
 	}
@@ -1077,7 +1077,7 @@ public class WWWController : MonoBehaviour
 		
 		string szUrl = string.Empty;
 		szUrl = string.Format("http://{0}/PlayerRESTService/getPlayerGameData/{1}/{2}", 
-		                    ServerURL, 2.ToString() ,"1");
+		                    ServerURL, WWWManager.GAME_ID.ToString() ,"1");
 		
 		client.WebGet( szUrl, SERVER_TIMEOUT );			
 	}
@@ -1092,7 +1092,7 @@ public class WWWController : MonoBehaviour
 
 		string szUrl = string.Empty;
 		szUrl = string.Format("http://{0}/GameRESTService/randomGetPlayerGeneral/{1}", 
-		                              ServerURL, 2.ToString());
+		                              ServerURL, WWWManager.GAME_ID.ToString());
 		
 		client.WebGet( szUrl, SERVER_TIMEOUT );	
 	}

@@ -440,7 +440,7 @@ public class GameControllerHelper : FSMBase {
 	}
 	#endregion
 
-	public void DoCovertGamePoints(int iGamePoints)
+	public void DoConvertGamePoints(int iGamePoints)
 	{
 		// iGamePoints is not used; this only starts a Facebook login with OnFBLogin as the
 		// callback.

@@ -330,22 +330,22 @@ public class TargetObject:MonoBehaviour {
 	}
 	
 	public IEnumerator ClickTimer(){
-		Transform TimerAddPrefab = NGUITools.AddChild(MainGameController.Instance.LabelPanel.gameObject,MainGameController.Instance.ScoreAddprefab).transform;
+		Transform timerAddLabel = NGUITools.AddChild(MainGameController.Instance.LabelPanel.gameObject,MainGameController.Instance.ScoreAddprefab).transform;
 		// Converts the world position of the timer icon into UI-camera coordinates so the "±3 Sec"
 		// label appears over it.
-		TimerAddPrefab.GetComponent<TweenPosition>().from = new Vector3(	TimerPic.transform.position.x*Screen.width/Camera.main.orthographicSize* MainGameController.Instance.UICam.orthographicSize,
+		timerAddLabel.GetComponent<TweenPosition>().from = new Vector3(	TimerPic.transform.position.x*Screen.width/Camera.main.orthographicSize* MainGameController.Instance.UICam.orthographicSize,
 																			TimerPic.transform.position.y*Screen.height/Camera.main.orthographicSize* MainGameController.Instance.UICam.orthographicSize, 
 																			0)+Vector3.up*100;
-		TimerAddPrefab.GetComponent<TweenPosition>().to += TimerAddPrefab.GetComponent<TweenPosition>().from;
+		timerAddLabel.GetComponent<TweenPosition>().to += timerAddLabel.GetComponent<TweenPosition>().from;
 		if(type == ObjType.Hamester){
-			TimerAddPrefab.GetComponent<UILabel>().text= "-";
+			timerAddLabel.GetComponent<UILabel>().text= "-";
 		}
 		else {
-			TimerAddPrefab.GetComponent<UILabel>().text= "+";
+			timerAddLabel.GetComponent<UILabel>().text= "+";
 			
 		}
-		TimerAddPrefab.GetComponent<UILabel>().text+="3 Sec";
-		TimerAddPrefab.GetComponent<TweenPosition>().ResetToBeginning();
+		timerAddLabel.GetComponent<UILabel>().text+="3 Sec";
+		timerAddLabel.GetComponent<TweenPosition>().ResetToBeginning();
 		SpriteRenderer SR = TimerPic.GetComponent<SpriteRenderer>();
 		SR.transform.parent = this.transform;
 		// The fade-out is frame-rate dependent and ends once alpha drops below 0.1; it waits

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Xml;
-using System.Text;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxvoRo.Platform_All;
